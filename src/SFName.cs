@@ -1,0 +1,12 @@
+/*
+ * Names three fonts, numbered 0 to 2 in declaration order.
+ */
+namespace MahjongMoves
+{
+    public enum SFName
+    {
+        BBTinyFont,
+        BBFont,
+        BBLrgFont,
+    }
+}
