@@ -140,22 +140,22 @@ namespace MahjongMoves
                     switch (currentBGScreen)
                     {
                         case BGScreen.title:
-                            ScreenManager.SpriteBatch.Draw(titleTexture, origin, new Color(255, 255, 255, TransitionAlpha));
+                            ScreenManager.SpriteBatch.Draw(titleTexture, origin, new Color(255, 255, 255, (int)TransitionAlpha));
                             break;
                         case BGScreen.hiscore:
-                            ScreenManager.SpriteBatch.Draw(hiscoreTexture, origin, new Color(255, 255, 255, TransitionAlpha));
+                            ScreenManager.SpriteBatch.Draw(hiscoreTexture, origin, new Color(255, 255, 255, (int)TransitionAlpha));
                             break;
                         case BGScreen.credits:
-                            ScreenManager.SpriteBatch.Draw(creditsBGTexture, origin, new Color(255, 255, 255, TransitionAlpha));
+                            ScreenManager.SpriteBatch.Draw(creditsBGTexture, origin, new Color(255, 255, 255, (int)TransitionAlpha));
                             break;
                         case BGScreen.splash:
-                            ScreenManager.SpriteBatch.Draw(splashBGTexture, origin, new Color(255, 255, 255, TransitionAlpha));
+                            ScreenManager.SpriteBatch.Draw(splashBGTexture, origin, new Color(255, 255, 255, (int)TransitionAlpha));
                             break;
                         case BGScreen.network:
-                            ScreenManager.SpriteBatch.Draw(networkBGTexture, origin, new Color(255, 255, 255, TransitionAlpha));
+                            ScreenManager.SpriteBatch.Draw(networkBGTexture, origin, new Color(255, 255, 255, (int)TransitionAlpha));
                             break;
                         case BGScreen.options:
-                            ScreenManager.SpriteBatch.Draw(optionsBGTexture, origin, new Color(255, 255, 255, TransitionAlpha));
+                            ScreenManager.SpriteBatch.Draw(optionsBGTexture, origin, new Color(255, 255, 255, (int)TransitionAlpha));
                             break;
                         // The game state shows only the starfield, with no image on top.
                         case BGScreen.game:
@@ -168,7 +168,7 @@ namespace MahjongMoves
                         // Every named value is handled above or excluded by the nothing check, so
                         // only an out-of-range value falls back to the title image.
                         default:
-                            ScreenManager.SpriteBatch.Draw(titleTexture, origin, new Color(255, 255, 255, TransitionAlpha));
+                            ScreenManager.SpriteBatch.Draw(titleTexture, origin, new Color(255, 255, 255, (int)TransitionAlpha));
                             break;
                     }
 

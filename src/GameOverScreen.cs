@@ -377,7 +377,7 @@ namespace MahjongMoves
 
             // The background includes a border somewhat larger than the text itself.
 
-            Color BGColor = new Color(255, 255, 255, TransitionAlpha);
+            Color BGColor = new Color(255, 255, 255, (int)TransitionAlpha);
             Color wrongColor = Color.Red;
             Color middleColor = Color.DarkOrange;
             Color lowColor = Color.Gray;

@@ -140,7 +140,7 @@ namespace MahjongMoves
                 // Present a storage device prompt if needed.
             if (WorldRules.storageDeviceRequested == false && !Guide.IsVisible && timer.PercentComplete > .05f)
             {
-            ElvishJumpSuitGame.deviceManager.PromptForDevice();
+            JalsaDexGame.deviceManager.PromptForDevice();
             WorldRules.storageDeviceRequested = true;
             }
             if (SaveNow && !Guide.IsVisible)
@@ -172,8 +172,8 @@ namespace MahjongMoves
             }
             if (LoadSettings && timer.PercentComplete > .7f)
             {
-                if (ElvishJumpSuitGame.deviceManager.Device.IsConnected == true)
-                LoadGameSettings(ElvishJumpSuitGame.deviceManager.Device);
+                if (JalsaDexGame.deviceManager.Device.IsConnected == true)
+                LoadGameSettings(JalsaDexGame.deviceManager.Device);
                 LoadSettings = false;    
                
                 saveColor = Color.DarkRed;
@@ -194,8 +194,8 @@ namespace MahjongMoves
                 if (AutoClose) CloseScreen = true;
                 if (CloseScreen)
                 {
-                    if (ElvishJumpSuitGame.deviceManager.Device.IsConnected == true && ScoresChanged == true)
-                        SaveHighScores(ElvishJumpSuitGame.deviceManager.Device);
+                    if (JalsaDexGame.deviceManager.Device.IsConnected == true && ScoresChanged == true)
+                        SaveHighScores(JalsaDexGame.deviceManager.Device);
                     if (Accepted != null) Accepted(this, EventArgs.Empty);
                     ExitScreen();
                 }
@@ -331,8 +331,8 @@ namespace MahjongMoves
         }
         private void InsertHighScore(string myName, int myCorrectAnswers, int myTotalQuestions, int myScore)
         {
-            if (ElvishJumpSuitGame.deviceManager.Device.IsConnected == true)
-                LoadHighScores(ElvishJumpSuitGame.deviceManager.Device);
+            if (JalsaDexGame.deviceManager.Device.IsConnected == true)
+                LoadHighScores(JalsaDexGame.deviceManager.Device);
             int insertPlaceIndex = -1;
 
             for (int i = 0; i < WorldRules.highScores.Count; i++)

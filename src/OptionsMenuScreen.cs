@@ -76,8 +76,8 @@ namespace MahjongMoves
             TransitionOnTime = TimeSpan.FromSeconds(WorldRules.menuTransOnTime);
             TransitionOffTime = TimeSpan.FromSeconds(WorldRules.menuTransOffTime);
 
-            if (ElvishJumpSuitGame.deviceManager.Device.IsConnected)
-                LoadGameSettings(ElvishJumpSuitGame.deviceManager.Device);
+            if (JalsaDexGame.deviceManager.Device.IsConnected)
+                LoadGameSettings(JalsaDexGame.deviceManager.Device);
             WorldRules.FirstGame = true;
             WorldRules.optionsMenuBGMusic = AudioManager.GetCue("MahjongSplashMusic");
             WorldRules.optionsMenuBGMusic.Play();
@@ -588,8 +588,8 @@ namespace MahjongMoves
             WorldRules.currentTileSet = WorldRules.startingTileset;
 
             // SAVE the settings to file:
-            if (ElvishJumpSuitGame.deviceManager.Device.IsConnected)
-                SaveGameSettings(ElvishJumpSuitGame.deviceManager.Device);
+            if (JalsaDexGame.deviceManager.Device.IsConnected)
+                SaveGameSettings(JalsaDexGame.deviceManager.Device);
         }
         #endregion
 

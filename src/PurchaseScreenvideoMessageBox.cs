@@ -91,13 +91,13 @@ namespace MahjongMoves
         public override void LoadContent()
         {
             ContentManager content = ScreenManager.Game.Content;
-            BGTexture = content.Load<Texture2D>("Textures/screens/OptionsScreen");
+            BGTexture = content.Load<Texture2D>("Textures/Screens/OptionsScreen");
             gradientTexture = content.Load<Texture2D>("gradient");
             AOKTexture = content.Load<Texture2D>("AOKBNOWAY");
             xPurchaseTexture = content.Load<Texture2D>("XPurchase");
             bBackTexture = content.Load<Texture2D>("BEXIT");
 
-            FrameTexture = content.Load<Texture2D>("Textures/screens/VideoFrame");
+            FrameTexture = content.Load<Texture2D>("Textures/Screens/VideoFrame");
             video = content.Load<Video>("Videos/" + filename);
             vidPlayer = new VideoPlayer();
         }

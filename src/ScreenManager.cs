@@ -301,7 +301,7 @@ namespace MahjongMoves
             
             spriteBatch.Draw(blankTexture,
                              new Rectangle(0, 0, viewport.Width, viewport.Height),
-                             new Color(0, 0, 0, (byte)alpha));
+                             new Color(0, 0, 0, alpha));
 
             spriteBatch.End();
         }

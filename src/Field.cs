@@ -1,0 +1,134 @@
+/*
+ * The tiles on the board and the rules of play. A tile is FREE when no tile lies on it and at
+ * least one of its sides, left or right, touches no tile; two free tiles match when they show the
+ * same face, or are both SEASONS or both FLOWERS. Play removes a matching pair and reports the
+ * outcome as PlayResult flags. The generator fills the field and deals its faces.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace MahjongMoves
+{
+    class Field
+    {
+        #region Fields
+
+        public static ParticleEffectManager ParticleEffectManager;
+
+        public IGenerator Generator { get; private set; }
+
+        public Dictionary<int, Tile> Tiles { get; set; }
+
+        /// <summary>
+        /// Set when tiles have come or gone: the next GetSortedTiles works out again which tiles
+        /// are free.
+        /// </summary>
+        public bool MarkMovers { get; set; }
+
+        #endregion
+
+        #region Initialization
+
+        public Field(IGenerator generator)
+        {
+            Generator = generator;
+            Tiles = new Dictionary<int, Tile>();
+            generator.Generate(this);
+            MarkMovers = true;
+        }
+
+        #endregion
+
+        #region Rules
+
+        public bool IsFree(Tile tile)
+        {
+            bool leftBlocked = false;
+            bool rightBlocked = false;
+
+            foreach (Tile other in Tiles.Values)
+            {
+                if (other == tile || Math.Abs(other.Y - tile.Y) > 1)
+                    continue;
+
+                if (other.Z == tile.Z + 1 && Math.Abs(other.X - tile.X) <= 1)
+                    return false;
+
+                if (other.Z == tile.Z && other.X == tile.X - 2)
+                    leftBlocked = true;
+                if (other.Z == tile.Z && other.X == tile.X + 2)
+                    rightBlocked = true;
+            }
+
+            return !(leftBlocked && rightBlocked);
+        }
+
+        public static bool Matches(Tile first, Tile second)
+        {
+            return first.Face == second.Face ||
+                   (WorldRules.seasonsTileString.IndexOf(first.Face) >= 0 && WorldRules.seasonsTileString.IndexOf(second.Face) >= 0) ||
+                   (WorldRules.flowersTileString.IndexOf(first.Face) >= 0 && WorldRules.flowersTileString.IndexOf(second.Face) >= 0);
+        }
+
+        /// <summary>
+        /// A free matching pair, for the hint; null when there is none.
+        /// </summary>
+        public Tile[] FindPair()
+        {
+            Tile[] free = Tiles.Values.Where(IsFree).ToArray();
+
+            for (int i = 0; i < free.Length; i++)
+                for (int j = i + 1; j < free.Length; j++)
+                    if (Matches(free[i], free[j]))
+                        return new Tile[] { free[i], free[j] };
+
+            return null;
+        }
+
+        /// <summary>
+        /// Removes the two tiles when both are free and they match.
+        /// </summary>
+        public PlayResult Play(Tile first, Tile second)
+        {
+            if (first == second || !Tiles.ContainsValue(first) || !Tiles.ContainsValue(second))
+                return PlayResult.InvalidMove;
+            if (!IsFree(first) || !IsFree(second))
+                return PlayResult.CanNotMoveTile;
+            if (!Matches(first, second))
+                return PlayResult.DifferentTypes;
+
+            foreach (int key in Tiles.Where(t => t.Value == first || t.Value == second).Select(t => t.Key).ToList())
+                Tiles.Remove(key);
+            MarkMovers = true;
+
+            if (Tiles.Count == 0)
+                return PlayResult.ValidMove | PlayResult.Won;
+            if (FindPair() == null)
+                return PlayResult.ValidMove | PlayResult.NoFurtherMoves;
+            return PlayResult.ValidMove;
+        }
+
+        #endregion
+
+        #region Drawing order
+
+        /// <summary>
+        /// Lower layers first and, within a layer, in DrawOrderGrid2's order, so that nearer tiles
+        /// overlap farther ones.
+        /// </summary>
+        public Tile[] GetSortedTiles()
+        {
+            if (MarkMovers)
+            {
+                foreach (Tile tile in Tiles.Values)
+                    tile.Free = IsFree(tile);
+                MarkMovers = false;
+            }
+
+            return Tiles.Values.OrderBy(t => t.Z).ThenBy(t => WorldRules.DrawOrderGrid2[t.Y * 34 + t.X]).ToArray();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * The one random number generator that the screens share.
+ */
+using System;
+
+namespace MahjongMoves
+{
+    public static class RandomMath
+    {
+        public static Random Random { get; } = new Random();
+    }
+}
