@@ -707,7 +707,7 @@ namespace MahjongMoves
             panelView.deadEndReached = false;
             panelView.ScrambleTiles();
 
-            WorldRules.playerTotalScore[WorldRules.currentActivePlayer] -= (int)(WorldRules.playerTotalScore[WorldRules.currentActivePlayer] * 0.25f) ;
+            WorldRules.playerScore[WorldRules.currentActivePlayer] -= (int)(WorldRules.playerScore[WorldRules.currentActivePlayer] * 0.25f) ;
 
         
         }
