@@ -113,10 +113,12 @@ namespace MahjongMoves
             MouseState mouseState = Mouse.GetState();
             MouseButtonClicked? clicked = null;
 
-            if (game.IsActive && (mouseState.X != lastMouseState.X || mouseState.Y != lastMouseState.Y))
+            // The pointer picks the tile drawn under it in play mode, else the cell under it.
+            if (game.IsActive && _field != null && (mouseState.X != lastMouseState.X || mouseState.Y != lastMouseState.Y))
             {
-                cursorX = MathHelper.Clamp((mouseState.X - LeftEdge) / CELLWIDTH, 0, GridWidth - 2);
-                cursorY = MathHelper.Clamp((mouseState.Y - TopEdge) / CELLHEIGHT, 0, GridHeight - 2);
+                Tile pointed = Mode == PanelMode.Play ? _field.GetSortedTiles().LastOrDefault(t => TileRectangle(t).Contains(mouseState.X, mouseState.Y)) : null;
+                cursorX = pointed != null ? pointed.X : MathHelper.Clamp((mouseState.X - LeftEdge) / CELLWIDTH, 0, GridWidth - 2);
+                cursorY = pointed != null ? pointed.Y : MathHelper.Clamp((mouseState.Y - TopEdge) / CELLHEIGHT, 0, GridHeight - 2);
             }
             if (game.IsActive && mouseState.LeftButton == ButtonState.Pressed && lastMouseState.LeftButton == ButtonState.Released)
                 clicked = MouseButtonClicked.Left;
