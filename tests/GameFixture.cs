@@ -9,7 +9,8 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// One worker thread: the window and its GL context stay on the thread that made them.
+[assembly: CollectionBehavior(DisableTestParallelization = true, MaxParallelThreads = 1)]
 
 namespace MahjongMoves.Tests
 {

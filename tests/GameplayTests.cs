@@ -125,8 +125,10 @@ namespace MahjongMoves.Tests
             WorldRules.moveTimerOn = false;
         }
 
-        [Fact]
-        public void ADeadEndOffersAReshuffleThatCostsAQuarter()
+        /// <summary>
+        /// Plays the one pair of a row A B C A, which leaves B and C.
+        /// </summary>
+        void ReachADeadEnd()
         {
             Open(0);
             Field field = Board("0 0 0 A", "2 0 0 B", "4 0 0 C", "6 0 0 A");
@@ -135,6 +137,12 @@ namespace MahjongMoves.Tests
             Assert.True(board.deadEndReached);
             game.Step();
             Assert.NotNull(game.Top<MessageBoxScreen>());
+        }
+
+        [Fact]
+        public void ADeadEndOffersAReshuffleThatCostsAQuarter()
+        {
+            ReachADeadEnd();
 
             game.Press(Keys.Enter);
             Assert.False(board.deadEndReached);
@@ -145,11 +153,7 @@ namespace MahjongMoves.Tests
         [Fact]
         public void GivingUpAtADeadEndGoesToTheMainMenu()
         {
-            Open(0);
-            Field field = Board("0 0 0 A", "2 0 0 B", "4 0 0 C", "6 0 0 A");
-            Select(field.Tiles[0]);
-            Select(field.Tiles[3]);
-            game.Step();
+            ReachADeadEnd();
             game.Press(Keys.Escape);
             Assert.Null(game.Top<LocalMahjongGameplayScreen>());
             Assert.NotNull(game.Top<MainMenuScreen>());
