@@ -1,7 +1,7 @@
 /*
  * Keeps the gameplay objects that take part in collisions. Objects join when they are initialized
- * and are queued for removal when they die; the queue is emptied when the collection is told to.
- * Explode damages every object within the radius of an explosion.
+ * and are queued for removal when they die. Explode damages every object within the radius of an
+ * explosion.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -18,16 +18,9 @@ namespace MahjongMoves
             {
                 pendingRemovals.Add(gameplayObject);
             }
-
-            public void ApplyPendingRemovals()
-            {
-                foreach (GameplayObject gameplayObject in pendingRemovals)
-                    Remove(gameplayObject);
-                pendingRemovals.Clear();
-            }
         }
 
-        public static GameplayObjectCollection Collection { get; } = new GameplayObjectCollection();
+        public static GameplayObjectCollection Collection = new GameplayObjectCollection();
 
         /// <summary>
         /// Damages the live objects within the radius, other than the source and the target that

@@ -6,7 +6,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace MahjongMoves
 {
@@ -64,6 +63,17 @@ namespace MahjongMoves
             return !(leftBlocked && rightBlocked);
         }
 
+        /// <summary>
+        /// The key that a tile on the field stands under.
+        /// </summary>
+        public int KeyOf(Tile tile)
+        {
+            foreach (KeyValuePair<int, Tile> entry in Tiles)
+                if (entry.Value == tile)
+                    return entry.Key;
+            return -1;
+        }
+
         public static bool Matches(Tile first, Tile second)
         {
             return first.Face == second.Face ||
@@ -72,14 +82,26 @@ namespace MahjongMoves
         }
 
         /// <summary>
+        /// The tiles that can be played now.
+        /// </summary>
+        public List<Tile> FreeTiles()
+        {
+            List<Tile> free = new List<Tile>();
+            foreach (Tile tile in Tiles.Values)
+                if (IsFree(tile))
+                    free.Add(tile);
+            return free;
+        }
+
+        /// <summary>
         /// A free matching pair, for the hint; null when there is none.
         /// </summary>
         public Tile[] FindPair()
         {
-            Tile[] free = Tiles.Values.Where(IsFree).ToArray();
+            List<Tile> free = FreeTiles();
 
-            for (int i = 0; i < free.Length; i++)
-                for (int j = i + 1; j < free.Length; j++)
+            for (int i = 0; i < free.Count; i++)
+                for (int j = i + 1; j < free.Count; j++)
                     if (Matches(free[i], free[j]))
                         return new Tile[] { free[i], free[j] };
 
@@ -98,8 +120,8 @@ namespace MahjongMoves
             if (!Matches(first, second))
                 return PlayResult.DifferentTypes;
 
-            foreach (int key in Tiles.Where(t => t.Value == first || t.Value == second).Select(t => t.Key).ToList())
-                Tiles.Remove(key);
+            Tiles.Remove(KeyOf(first));
+            Tiles.Remove(KeyOf(second));
             MarkMovers = true;
 
             if (Tiles.Count == 0)
@@ -126,7 +148,17 @@ namespace MahjongMoves
                 MarkMovers = false;
             }
 
-            return Tiles.Values.OrderBy(t => t.Z).ThenBy(t => WorldRules.DrawOrderGrid2[t.Y * 34 + t.X]).ToArray();
+            Tile[] sorted = new Tile[Tiles.Count];
+            Tiles.Values.CopyTo(sorted, 0);
+            Array.Sort(sorted, CompareDrawOrder);
+            return sorted;
+        }
+
+        static int CompareDrawOrder(Tile first, Tile second)
+        {
+            if (first.Z != second.Z)
+                return first.Z.CompareTo(second.Z);
+            return WorldRules.DrawOrderGrid2[first.Y * 34 + first.X].CompareTo(WorldRules.DrawOrderGrid2[second.Y * 34 + second.X]);
         }
 
         #endregion

@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
@@ -91,7 +90,9 @@ namespace MahjongMoves
                     };
                     system.Positions = new Vector2[count * system.Particles];
                     system.Velocities = new Vector2[count * system.Particles];
-                    system.Ages = Enumerable.Repeat(system.Life, count * system.Particles).ToArray();
+                    system.Ages = new float[count * system.Particles];
+                    for (int i = 0; i < system.Ages.Length; i++)
+                        system.Ages[i] = system.Life;
                     effect.Systems.Add(system);
                 }
             }
@@ -109,8 +110,9 @@ namespace MahjongMoves
         /// </summary>
         static Color ParseColor(string rgba)
         {
-            int[] c = rgba.Split(',').Select(v => int.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-            return new Color(c[0], c[1], c[2], c[3]);
+            string[] c = rgba.Split(',');
+            return new Color(int.Parse(c[0], CultureInfo.InvariantCulture), int.Parse(c[1], CultureInfo.InvariantCulture),
+                             int.Parse(c[2], CultureInfo.InvariantCulture), int.Parse(c[3], CultureInfo.InvariantCulture));
         }
 
         #endregion
@@ -158,8 +160,11 @@ namespace MahjongMoves
         public void Draw(SpriteBatch spriteBatch, SpriteBlendMode blendMode)
         {
             foreach (ParticleEffect effect in effects.Values)
-                foreach (ParticleSystem system in effect.Systems.Where(s => s.BlendMode == blendMode))
+                foreach (ParticleSystem system in effect.Systems)
                 {
+                    if (system.BlendMode != blendMode)
+                        continue;
+
                     Vector2 origin = new Vector2(system.Texture.Width / 2f, system.Texture.Height / 2f);
 
                     for (int i = 0; i < system.Ages.Length; i++)

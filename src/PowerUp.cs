@@ -1,5 +1,5 @@
 /*
- * A gameplay object; no job uses it yet.
+ * A power-up: a gameplay object that projectiles pass through.
  */
 namespace MahjongMoves
 {

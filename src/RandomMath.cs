@@ -7,6 +7,6 @@ namespace MahjongMoves
 {
     public static class RandomMath
     {
-        public static Random Random { get; } = new Random();
+        public static Random Random = new Random();
     }
 }

@@ -1,5 +1,5 @@
 /*
- * The world of the gameplay objects; the gameplay screen only declares one.
+ * The world that the gameplay objects live in.
  */
 namespace MahjongMoves
 {

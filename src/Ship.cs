@@ -1,5 +1,5 @@
 /*
- * A gameplay object; no job uses it yet.
+ * A player's ship: the gameplay object that owns the projectiles it fires.
  */
 namespace MahjongMoves
 {

@@ -1,6 +1,7 @@
 /*
  * Asks the storage device selector for the device that the game saves to, and keeps it.
  */
+using System;
 using Microsoft.Xna.Framework.Storage;
 
 namespace MahjongMoves
@@ -14,8 +15,12 @@ namespace MahjongMoves
 
         public void PromptForDevice()
         {
-            StorageDevice.BeginShowSelector(WorldRules.controllingPlayer,
-                result => Device = StorageDevice.EndShowSelector(result), null);
+            StorageDevice.BeginShowSelector(WorldRules.controllingPlayer, SelectorFinished, null);
+        }
+
+        void SelectorFinished(IAsyncResult result)
+        {
+            Device = StorageDevice.EndShowSelector(result);
         }
     }
 }
