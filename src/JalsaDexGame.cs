@@ -3,6 +3,7 @@
  * storage device manager and the bloom component, then starts on the splash screen over the main
  * menu and the background.
  */
+using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -32,6 +33,9 @@ namespace MahjongMoves
 
             // WorldRules fetches its cues when it is first touched, so the audio comes first.
             AudioManager.Initialize(this, "Content/Audio/MahjongMoves.xgs", "Content/Audio/Wave Bank.xwb", "Content/Audio/Sound Bank.xsb");
+
+            // Layouts are numbered in the order of their file names.
+            Array.Sort(WorldRules.LayoutPaths);
 
             deviceManager = new StorageDeviceManager();
 

@@ -270,7 +270,7 @@ namespace MahjongMoves
         private void RestartGame()
         {
 
-            string[] layoutFiles = Directory.GetFiles("content/textures/mahjong/KLayouts/", "*.lay");
+            string[] layoutFiles = WorldRules.LayoutPaths;
 
             int tileset = WorldRules.TileStyle.Length;
             int numLayouts = WorldRules.LayoutPaths.Length - 1;
@@ -707,7 +707,7 @@ namespace MahjongMoves
             panelView.deadEndReached = false;
             panelView.ScrambleTiles();
 
-            WorldRules.playerScore[WorldRules.currentActivePlayer] -= (int)(WorldRules.playerScore[WorldRules.currentActivePlayer] * 0.25f) ;
+            WorldRules.playerTotalScore[WorldRules.currentActivePlayer] -= (int)(WorldRules.playerTotalScore[WorldRules.currentActivePlayer] * 0.25f) ;
 
         
         }

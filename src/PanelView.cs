@@ -1,13 +1,12 @@
 /*
  * The board of the gameplay screen. In play mode the player moves a cursor over the grid (or
- * points with the mouse) and selects two free matching tiles to remove them; highlight dims the
- * tiles that are not free and hint shows a free matching pair. In edit mode the cursor places and
- * removes tiles, and the save, load, random, clear and play commands raise flags that the screen
- * acts on. The board keeps its own InputState, updated once per GetInput, and draws the tiles, the
- * cursor, the score, time and tiles left, the mouse pointer and the current message.
+ * points with the mouse or the left stick) and selects two free matching tiles to remove them;
+ * highlight dims the tiles that are not free and hint shows a free matching pair. In edit mode the
+ * cursor places and removes tiles, and the save, load, random, clear and play commands raise flags
+ * that the screen acts on. The board keeps its own InputState, updated once per GetInput, and draws
+ * the tiles, the cursor, the score, time and tiles left, the pointer and the current message.
  */
 using System;
-using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -38,6 +37,13 @@ namespace MahjongMoves
         const int SpeedScore = 10;
         const int MaxPlayTiles = 144;
 
+        /// <summary>
+        /// Pixels a frame that the left stick, pushed fully, moves the pointer for each step of
+        /// WorldRules.mouseSpeed; the editor places finer.
+        /// </summary>
+        const float PointerSpeed = 2;
+        const float EditPointerSpeed = 1;
+
         public static ParticleEffectManager ParticleEffectManager;
 
         /// <summary>
@@ -48,6 +54,8 @@ namespace MahjongMoves
         Game game;
         InputState input = new InputState();
         MouseState lastMouseState;
+        Vector2 pointer;
+        Tile pointedTile;
         Field _field;
 
         int cursorX = GridWidth / 2 - 1;
@@ -101,6 +109,7 @@ namespace MahjongMoves
         {
             this.game = game;
             shownMessage = WorldRules.currentMessageIndex;
+            pointer = new Vector2(Mouse.GetState().X, Mouse.GetState().Y);
         }
 
         #endregion
@@ -111,14 +120,30 @@ namespace MahjongMoves
         {
             input.Update();
             MouseState mouseState = Mouse.GetState();
+            Vector2 stick = input.LeftStickPosition();
             MouseButtonClicked? clicked = null;
 
-            // The pointer picks the tile drawn under it in play mode, else the cell under it.
-            if (game.IsActive && _field != null && (mouseState.X != lastMouseState.X || mouseState.Y != lastMouseState.Y))
+            // The mouse puts the pointer where it is; the left stick moves it at the mouse speed.
+            bool pointerMoved = game.IsActive && (mouseState.X != lastMouseState.X || mouseState.Y != lastMouseState.Y);
+            if (pointerMoved)
+                pointer = new Vector2(mouseState.X, mouseState.Y);
+            else if (stick != Vector2.Zero)
             {
-                Tile pointed = Mode == PanelMode.Play ? _field.GetSortedTiles().LastOrDefault(t => TileRectangle(t).Contains(mouseState.X, mouseState.Y)) : null;
-                cursorX = pointed != null ? pointed.X : MathHelper.Clamp((mouseState.X - LeftEdge) / CELLWIDTH, 0, GridWidth - 2);
-                cursorY = pointed != null ? pointed.Y : MathHelper.Clamp((mouseState.Y - TopEdge) / CELLHEIGHT, 0, GridHeight - 2);
+                pointer += new Vector2(stick.X, -stick.Y) * WorldRules.mouseSpeed * (Mode == PanelMode.Edit ? EditPointerSpeed : PointerSpeed);
+                pointer = Vector2.Clamp(pointer, Vector2.Zero, new Vector2(game.GraphicsDevice.Viewport.Width, game.GraphicsDevice.Viewport.Height));
+                pointerMoved = true;
+            }
+
+            // The pointer picks the tile drawn under it in play mode, else the cell under it.
+            if (pointerMoved && _field != null)
+            {
+                pointedTile = null;
+                if (Mode == PanelMode.Play)
+                    foreach (Tile tile in _field.GetSortedTiles())
+                        if (TileRectangle(tile).Contains((int)pointer.X, (int)pointer.Y))
+                            pointedTile = tile;
+                cursorX = pointedTile != null ? pointedTile.X : MathHelper.Clamp(((int)pointer.X - LeftEdge) / CELLWIDTH, 0, GridWidth - 2);
+                cursorY = pointedTile != null ? pointedTile.Y : MathHelper.Clamp(((int)pointer.Y - TopEdge) / CELLHEIGHT, 0, GridHeight - 2);
             }
             if (game.IsActive && mouseState.LeftButton == ButtonState.Pressed && lastMouseState.LeftButton == ButtonState.Released)
                 clicked = MouseButtonClicked.Left;
@@ -130,16 +155,26 @@ namespace MahjongMoves
             if (PauseCounter < IgnoredFrames || _field == null)
                 return;
 
-            if (input.CursorLeft)
-                cursorX = Math.Max(cursorX - 1, 0);
-            if (input.CursorRight)
-                cursorX = Math.Min(cursorX + 1, GridWidth - 2);
-            if (input.CursorUp)
-                cursorY = Math.Max(cursorY - 1, 0);
-            if (input.CursorDown)
-                cursorY = Math.Min(cursorY + 1, GridHeight - 2);
+            // The arrow keys and the D-pad step the cursor a cell at a time, away from the tile
+            // that the pointer picked.
+            PlayerIndex player = input.currentPlayer;
+            int x = cursorX, y = cursorY;
+            if (input.IsNewKeyPress(Keys.Left, player) || input.IsNewButtonPress(Buttons.DPadLeft, player))
+                x = Math.Max(x - 1, 0);
+            if (input.IsNewKeyPress(Keys.Right, player) || input.IsNewButtonPress(Buttons.DPadRight, player))
+                x = Math.Min(x + 1, GridWidth - 2);
+            if (input.IsNewKeyPress(Keys.Up, player) || input.IsNewButtonPress(Buttons.DPadUp, player))
+                y = Math.Max(y - 1, 0);
+            if (input.IsNewKeyPress(Keys.Down, player) || input.IsNewButtonPress(Buttons.DPadDown, player))
+                y = Math.Min(y + 1, GridHeight - 2);
+            if (x != cursorX || y != cursorY)
+            {
+                cursorX = x;
+                cursorY = y;
+                pointedTile = null;
+            }
 
-            Tile cursorTile = TopTileAt(cursorX, cursorY);
+            Tile cursorTile = CursorTile();
 
             if (Mode == PanelMode.Play)
             {
@@ -151,8 +186,8 @@ namespace MahjongMoves
                     }
                     else
                     {
-                        int firstKey = _field.Tiles.First(t => t.Value == selectedTile).Key;
-                        int secondKey = _field.Tiles.First(t => t.Value == cursorTile).Key;
+                        int firstKey = _field.KeyOf(selectedTile);
+                        int secondKey = _field.KeyOf(cursorTile);
                         PlayResult result = _field.Play(selectedTile, cursorTile);
 
                         if ((result & PlayResult.ValidMove) != 0)
@@ -180,8 +215,10 @@ namespace MahjongMoves
 
                             if (ParticleEffectManager != null)
                             {
-                                ParticleEffectManager.SpawnEffect(ParticleEffectType.PairFound1, TileRectangle(selectedTile).Center.ToVector2());
-                                ParticleEffectManager.SpawnEffect(ParticleEffectType.PairFound2, TileRectangle(cursorTile).Center.ToVector2());
+                                Point first = TileRectangle(selectedTile).Center;
+                                Point second = TileRectangle(cursorTile).Center;
+                                ParticleEffectManager.SpawnEffect(ParticleEffectType.PairFound1, new Vector2(first.X, first.Y));
+                                ParticleEffectManager.SpawnEffect(ParticleEffectType.PairFound2, new Vector2(second.X, second.Y));
                             }
                             AudioManager.PlayCue("PairCollect");
 
@@ -220,12 +257,15 @@ namespace MahjongMoves
             {
                 if (input.SelectPressed || clicked == MouseButtonClicked.Left)
                 {
-                    _field.Tiles.Add(_field.Tiles.Keys.DefaultIfEmpty(-1).Max() + 1, new Tile(cursorX, cursorY, PlacingLayer(cursorX, cursorY)));
+                    int key = 0;
+                    foreach (int used in _field.Tiles.Keys)
+                        key = Math.Max(key, used + 1);
+                    _field.Tiles.Add(key, new Tile(cursorX, cursorY, PlacingLayer(cursorX, cursorY)));
                     _field.MarkMovers = true;
                 }
                 if ((input.IsNewKeyPress(Keys.X) || input.IsNewKeyPress(Keys.Delete) || input.IsNewButtonPress(Buttons.X) || clicked == MouseButtonClicked.Right) && cursorTile != null)
                 {
-                    _field.Tiles.Remove(_field.Tiles.First(t => t.Value == cursorTile).Key);
+                    _field.Tiles.Remove(_field.KeyOf(cursorTile));
                     _field.MarkMovers = true;
                 }
                 if (input.IsNewKeyPress(Keys.PageUp) || input.IsNewButtonPress(Buttons.RightShoulder))
@@ -279,12 +319,19 @@ namespace MahjongMoves
         }
 
         /// <summary>
-        /// The uppermost tile covering a grid cell, or null.
+        /// The tile that the pointer picked while the pointer placed the cursor, else the
+        /// uppermost tile covering the cursor's cell, or null.
         /// </summary>
-        Tile TopTileAt(int x, int y)
+        Tile CursorTile()
         {
-            return _field.Tiles.Values.Where(t => x - t.X >= 0 && x - t.X <= 1 && y - t.Y >= 0 && y - t.Y <= 1)
-                                     .OrderByDescending(t => t.Z).FirstOrDefault();
+            if (pointedTile != null && _field.Tiles.ContainsValue(pointedTile))
+                return pointedTile;
+
+            Tile top = null;
+            foreach (Tile tile in _field.Tiles.Values)
+                if (cursorX - tile.X >= 0 && cursorX - tile.X <= 1 && cursorY - tile.Y >= 0 && cursorY - tile.Y <= 1 && (top == null || tile.Z > top.Z))
+                    top = tile;
+            return top;
         }
 
         /// <summary>
@@ -292,8 +339,11 @@ namespace MahjongMoves
         /// </summary>
         int PlacingLayer(int x, int y)
         {
-            return _field.Tiles.Values.Where(t => Math.Abs(t.X - x) <= 1 && Math.Abs(t.Y - y) <= 1)
-                                     .Select(t => t.Z + 1).DefaultIfEmpty(0).Max();
+            int layer = 0;
+            foreach (Tile tile in _field.Tiles.Values)
+                if (Math.Abs(tile.X - x) <= 1 && Math.Abs(tile.Y - y) <= 1)
+                    layer = Math.Max(layer, tile.Z + 1);
+            return layer;
         }
 
         /// <summary>
@@ -326,14 +376,14 @@ namespace MahjongMoves
         {
             string letters = Font.MAHJONGCHARACTERS;
             int edgeIndex = WorldRules.currentTileSet % 16 + (WorldRules.currentTileSet % 2 == 0 ? 0 : 18);
-            Tile cursorTile = TopTileAt(cursorX, cursorY);
+            Tile cursorTile = CursorTile();
 
             foreach (Tile tile in _field.GetSortedTiles())
             {
                 Color color = Color.White;
                 if (highlightOn && !tile.Free)
                     color = Color.Gray;
-                if (hintTiles != null && hintTiles.Contains(tile))
+                if (hintTiles != null && Array.IndexOf(hintTiles, tile) >= 0)
                     color = Color.LightGreen;
                 if (tile == cursorTile)
                     color = Color.LightSkyBlue;
@@ -374,8 +424,7 @@ namespace MahjongMoves
                 Font.DrawSingleCharScaleXY(spriteBatch, FontStyle.MahjongMessages, 490, 0, letters[shownMessage], Color.White, 1, 1, 3, 3, false, false);
             }
 
-            MouseState mouseState = Mouse.GetState();
-            Font.DrawSingleCharScaleXY(spriteBatch, FontStyle.MousePointers, mouseState.X, mouseState.Y, letters[WorldRules.currentMousePointer], Color.White, 0.3f, 0.3f, 3, 3, false, false);
+            Font.DrawSingleCharScaleXY(spriteBatch, FontStyle.MousePointers, (int)pointer.X, (int)pointer.Y, letters[WorldRules.currentMousePointer], Color.White, 0.3f, 0.3f, 3, 3, false, false);
         }
 
         #endregion

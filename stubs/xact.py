@@ -2,9 +2,9 @@
 """Stand-in for the XACT authoring tool and the video pipeline, neither of which can be had here.
 
 Writes into the given content folder the XACT global settings, wave bank and sound bank that
-AudioManager loads (one silent 16-bit PCM wave for each cue, music in the Music category, the rest
-in Default) and the placeholder videos that PurchaseScreenvideoMessageBox loads (.xnb files read
-by the VideoReader stand-in)."""
+AudioManager loads (one silent 16-bit PCM wave for each cue: a minute for music, in the Music
+category, a second for the rest, in Default) and the placeholder videos that
+PurchaseScreenvideoMessageBox loads (.xnb files read by the VideoReader stand-in)."""
 import os, struct, sys
 
 MUSIC = ["MahjongSplashMusic", "MahjongGameMusic", "GroupDrumLoops"]
@@ -13,7 +13,7 @@ SOUNDS = ["PairCollect", "MUM_jingle04", "explosionMedium", "groupFailSounds", "
 VIDEOS = ["MahjongMovesTeaser", "MahjongMovesMiniTeaser"]
 CATEGORIES = ["Global", "Default", "Music"]
 BANK = b"Wave Bank"
-RATE, SECONDS = 8000, 1
+RATE = 8000
 UNITY = 180  # the XACT volume byte for 0 dB
 
 
@@ -29,16 +29,18 @@ def settings():
     return head + cats + names
 
 
-def wave_bank(count):
-    wave = b"\0" * (RATE * SECONDS * 2)
+def wave_bank(cues):
+    count = len(cues)
+    waves = [b"\0" * (RATE * (60 if c in MUSIC else 1) * 2) for c in cues]
     fmt = 0 | (1 << 2) | (RATE << 5) | (2 << 23)
     data_at, entries_at = 52, 52 + 84
     play_at = entries_at + 24 * count
     head = struct.pack("<4sii10i", b"WBND", 46, 44, data_at, 84, entries_at, 24 * count,
-                       0, 0, 0, 0, play_at, len(wave) * count)
+                       0, 0, 0, 0, play_at, sum(len(w) for w in waves))
     data = struct.pack("<ii64siii", 0, count, BANK, 24, 0, 4)
-    entries = b"".join(struct.pack("<6i", 0, fmt, i * len(wave), len(wave), 0, 0) for i in range(count))
-    return head + data + entries + wave * count
+    entries = b"".join(struct.pack("<6i", 0, fmt, sum(len(w) for w in waves[:i]), len(waves[i]), 0, 0)
+                       for i in range(count))
+    return head + data + entries + b"".join(waves)
 
 
 def sound_bank(cues):
@@ -70,7 +72,7 @@ def write(path, data):
 out = sys.argv[1]
 cues = MUSIC + SOUNDS
 write(os.path.join(out, "Audio", "MahjongMoves.xgs"), settings())
-write(os.path.join(out, "Audio", "Wave Bank.xwb"), wave_bank(len(cues)))
+write(os.path.join(out, "Audio", "Wave Bank.xwb"), wave_bank(cues))
 write(os.path.join(out, "Audio", "Sound Bank.xsb"), sound_bank(cues))
 for name in VIDEOS:
     write(os.path.join(out, "Videos", name + ".xnb"), video())

@@ -4,13 +4,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using MahjongMoves;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
-// One worker thread: the window and its GL context stay on the thread that made them.
-[assembly: CollectionBehavior(DisableTestParallelization = true, MaxParallelThreads = 1)]
+// The tests run one at a time: each opens the game's window and GL context and draws into it.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace MahjongMoves.Tests
 {
@@ -20,6 +21,12 @@ namespace MahjongMoves.Tests
     public class SteppedGame : JalsaDexGame
     {
         TimeSpan total;
+        IntPtr pad;
+
+        [DllImport("libSDL2-2.0.so.0")] static extern int SDL_JoystickAttachVirtual(int type, int axes, int buttons, int hats);
+        [DllImport("libSDL2-2.0.so.0")] static extern IntPtr SDL_JoystickOpen(int index);
+        [DllImport("libSDL2-2.0.so.0")] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
+        [DllImport("libSDL2-2.0.so.0")] static extern void SDL_JoystickUpdate();
 
         public ScreenManager Screens { get { return Components.OfType<ScreenManager>().Single(); } }
 
@@ -48,6 +55,21 @@ namespace MahjongMoves.Tests
                 keys.Remove(key);
                 Step();
             }
+        }
+
+        /// <summary>
+        /// Holds the left stick of an SDL virtual gamepad, plugged in on first use, right by x.
+        /// </summary>
+        public void HoldLeftStick(float x)
+        {
+            if (pad == IntPtr.Zero)
+            {
+                int index = SDL_JoystickAttachVirtual(1, 6, 15, 1);
+                typeof(GamePad).GetMethod("AddDevice", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { index });
+                pad = SDL_JoystickOpen(index);
+            }
+            SDL_JoystickSetVirtualAxis(pad, 0, (short)(x * short.MaxValue));
+            SDL_JoystickUpdate();
         }
 
         public T Top<T>() where T : GameScreen
@@ -82,6 +104,12 @@ namespace MahjongMoves.Tests
     {
         protected readonly SteppedGame game;
         protected readonly string saves;
+        protected const string TileNames = "content/textures/mahjong/oldtiles/mytilenames.txt";
+
+        /// <summary>
+        /// Where the game's .sav files go.
+        /// </summary>
+        protected string SavedGames { get { return Path.Combine(saves, "MahjongMoves", "SavedGames", "MahjongMoves"); } }
 
         protected GameTest()
         {
@@ -89,14 +117,30 @@ namespace MahjongMoves.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", saves);
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
             game = new SteppedGame();
+            // The mouse rests off the board.
+            Mouse.SetPosition(0, 0);
             // What a new process would start with.
             WorldRules.storageDeviceRequested = false;
             WorldRules.moveTimerOn = false;
             WorldRules.startingLayout = WorldRules.currentLayout = 0;
             WorldRules.layoutChangeMode = WorldRules.tilesetChangeMode = 0;
             WorldRules.musicVolume = WorldRules.sfxVolume = 0.5f;
+            WorldRules.mouseSpeed = 4;
             WorldRules.currentSaveSlot = 0;
             game.RunOneFrame();
+        }
+
+        /// <summary>
+        /// A field of the given tiles "X Y Z Face", read from a layout file by the game's generator.
+        /// </summary>
+        internal Field Layout(params string[] tiles)
+        {
+            string layout = Path.Combine(Directory.CreateDirectory(saves).FullName, "test.lay");
+            File.WriteAllLines(layout, tiles.Select(t => t.Substring(0, t.LastIndexOf(' '))));
+            Field field = new Field(new ReverseGenerator(layout, TileNames, false));
+            for (int i = 0; i < tiles.Length; i++)
+                field.Tiles[i].Face = tiles[i][tiles[i].Length - 1];
+            return field;
         }
 
         /// <summary>

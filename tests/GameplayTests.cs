@@ -1,7 +1,9 @@
+using System;
 using System.IO;
 using System.Linq;
 using MahjongMoves;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -20,10 +22,29 @@ namespace MahjongMoves.Tests
             ToMainMenu();
             for (int i = 0; i < menuEntry; i++)
                 game.Press(Keys.Down);
-            game.Press(Keys.Enter);
+            Choose(Keys.Enter);
+        }
+
+        /// <summary>
+        /// Presses the main menu's keys that open a game or the editor, and takes its board.
+        /// </summary>
+        protected void Choose(params Keys[] keys)
+        {
+            game.Press(keys);
             screen = game.Top<LocalMahjongGameplayScreen>();
             board = Private.Get<PanelView>(screen, "panelView");
             game.Step(0.1, 25);
+        }
+
+        /// <summary>
+        /// Quits through the pause menu to a new main menu.
+        /// </summary>
+        protected void Quit()
+        {
+            game.Press(Keys.Escape);
+            game.Step(0.1, 15);
+            game.Press(Keys.Down, Keys.Enter);
+            game.Step(0.1, 10);
         }
 
         /// <summary>
@@ -31,10 +52,14 @@ namespace MahjongMoves.Tests
         /// </summary>
         protected void MoveTo(int x, int y)
         {
-            while (Private.Get<int>(board, "cursorX") != x)
-                game.Press(Private.Get<int>(board, "cursorX") < x ? Keys.Right : Keys.Left);
-            while (Private.Get<int>(board, "cursorY") != y)
-                game.Press(Private.Get<int>(board, "cursorY") < y ? Keys.Down : Keys.Up);
+            for (int presses = 0; presses < 60; presses++)
+            {
+                int right = x - Private.Get<int>(board, "cursorX"), down = y - Private.Get<int>(board, "cursorY");
+                if (right == 0 && down == 0)
+                    return;
+                game.Press(right != 0 ? (right > 0 ? Keys.Right : Keys.Left) : (down > 0 ? Keys.Down : Keys.Up));
+            }
+            Assert.Fail("the cursor did not reach " + x + "," + y);
         }
 
         internal void Select(Tile tile)
@@ -44,18 +69,24 @@ namespace MahjongMoves.Tests
         }
 
         /// <summary>
-        /// A board of the given tiles "X Y Z Face", dealt by the field's own generator.
+        /// How far right the pointer goes while the stick is held half right for ten frames.
+        /// </summary>
+        protected float StickTravel()
+        {
+            float start = Private.Get<Vector2>(board, "pointer").X;
+            game.HoldLeftStick(0.5f);
+            game.Step(0.05, 10);
+            game.HoldLeftStick(0);
+            return Private.Get<Vector2>(board, "pointer").X - start;
+        }
+
+        /// <summary>
+        /// Puts a field of the given tiles on the board.
         /// </summary>
         internal Field Board(params string[] tiles)
         {
-            string layout = Path.Combine(saves, "test.lay");
-            Directory.CreateDirectory(saves);
-            File.WriteAllLines(layout, tiles.Select(t => t.Substring(0, t.LastIndexOf(' '))));
-            Field field = new Field(new ReverseGenerator(layout, "content/textures/mahjong/oldtiles/mytilenames.txt", false));
-            for (int i = 0; i < tiles.Length; i++)
-                field.Tiles[i].Face = tiles[i][tiles[i].Length - 1];
-            board.Field = field;
-            return field;
+            board.Field = Layout(tiles);
+            return board.Field;
         }
     }
 
@@ -82,14 +113,22 @@ namespace MahjongMoves.Tests
         public void ACoveredTileCannotBeSelectedAndAMismatchTakesOverTheSelection()
         {
             Open(0);
-            Field field = Board("0 0 0 A", "2 0 0 B", "3 0 1 C", "0 4 0 D");
+            Field field = Board("0 0 0 A", "2 0 0 B", "3 0 1 C", "0 4 0 D", "10 4 0 E", "9 4 1 F");
             Select(field.Tiles[1]);
             Assert.Null(Private.Get<Tile>(board, "selectedTile"));
 
             Select(field.Tiles[0]);
             Select(field.Tiles[3]);
-            Assert.Equal(4, field.Tiles.Count);
+            Assert.Equal(6, field.Tiles.Count);
             Assert.Same(field.Tiles[3], Private.Get<Tile>(board, "selectedTile"));
+
+            // The pointer picks the tile drawn under it: E, covered, then F.
+            Mouse.SetPosition(510, 250);
+            game.Press(Keys.Space);
+            Assert.Same(field.Tiles[3], Private.Get<Tile>(board, "selectedTile"));
+            Mouse.SetPosition(460, 240);
+            game.Press(Keys.Space);
+            Assert.Same(field.Tiles[5], Private.Get<Tile>(board, "selectedTile"));
         }
 
         [Fact]
@@ -122,32 +161,37 @@ namespace MahjongMoves.Tests
             Select(field.Tiles[3]);
             Assert.Equal(40, WorldRules.playerScore[0]);
             Assert.Equal((int)Messages.TimePenalty, WorldRules.currentMessageIndex);
-            WorldRules.moveTimerOn = false;
         }
 
         /// <summary>
-        /// Plays the one pair of a row A B C A, which leaves B and C.
+        /// Plays the pair A A, which leaves the row B C B C with only its ends free.
         /// </summary>
         void ReachADeadEnd()
         {
             Open(0);
-            Field field = Board("0 0 0 A", "2 0 0 B", "4 0 0 C", "6 0 0 A");
-            Select(field.Tiles[0]);
-            Select(field.Tiles[3]);
+            Field field = Board("0 0 0 B", "2 0 0 C", "4 0 0 B", "6 0 0 C", "0 4 0 A", "2 4 0 A");
+            Select(field.Tiles[4]);
+            Select(field.Tiles[5]);
             Assert.True(board.deadEndReached);
             game.Step();
             Assert.NotNull(game.Top<MessageBoxScreen>());
         }
 
         [Fact]
-        public void ADeadEndOffersAReshuffleThatCostsAQuarter()
+        public void AReshuffleDealsTheFacesLeftAgainAndTakesAQuarterOffTheTotalScore()
         {
             ReachADeadEnd();
+            WorldRules.playerTotalScore[0] = 100;
+            Tile[] tiles = board.Field.Tiles.Values.ToArray();
 
             game.Press(Keys.Enter);
+            Field field = board.Field;
             Assert.False(board.deadEndReached);
-            Assert.Equal(15, WorldRules.playerScore[0]);
-            Assert.NotNull(board.Field.FindPair());
+            Assert.Equal(75, WorldRules.playerTotalScore[0]);
+            Assert.True(field.Tiles.Values.ToHashSet().SetEquals(tiles));
+            Assert.Equal("BBCC", new string(field.Tiles.Values.Select(t => t.Face).OrderBy(f => f).ToArray()));
+            Assert.Equal(PlayResult.ValidMove, field.Play(field.Tiles[0], field.Tiles[1]));
+            Assert.Equal(PlayResult.ValidMove | PlayResult.Won, field.Play(field.Tiles[2], field.Tiles[3]));
         }
 
         [Fact]
@@ -171,10 +215,7 @@ namespace MahjongMoves.Tests
             Assert.Null(game.Top<PauseMenuScreen>());
             Assert.Same(screen, game.Top<LocalMahjongGameplayScreen>());
 
-            game.Press(Keys.Escape);
-            game.Step(0.1, 15);
-            game.Press(Keys.Down, Keys.Enter);
-            game.Step(0.1, 10);
+            Quit();
             Assert.Null(game.Top<LocalMahjongGameplayScreen>());
             Assert.NotNull(game.Top<MainMenuScreen>());
         }
@@ -185,13 +226,14 @@ namespace MahjongMoves.Tests
         static InputState Pad(Buttons button)
         {
             InputState input = new InputState();
-            input.CurrentGamePadStates[0] = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(button), new GamePadDPad());
+            input.CurrentGamePadStates[0] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, button);
             return input;
         }
 
-        GameOverScreen ClearTheBoard()
+        GameOverScreen ClearTheBoard(int score = 0)
         {
             Open(0);
+            WorldRules.playerScore[0] = score;
             Field field = Board("0 0 0 A", "2 0 0 A");
             Select(field.Tiles[0]);
             Select(field.Tiles[1]);
@@ -225,14 +267,41 @@ namespace MahjongMoves.Tests
         }
 
         [Fact]
+        public void AnEffectBurstsInItsOwnBlendModeAndDiesAfterItsLife()
+        {
+            ParticleEffectManager particles = new ParticleEffectManager(game.Screens.Content);
+            particles.RegisterParticleEffect(ParticleEffectType.FireworkExplosion, "Particles/fireworkExplosion.xml", 2);
+            // Its sparks fly at most 260 pixels a second, so in 0.5 s none leaves this target.
+            RenderTarget2D target = new RenderTarget2D(game.GraphicsDevice, 320, 320);
+
+            Func<SpriteBlendMode, int> lit = mode =>
+            {
+                game.GraphicsDevice.SetRenderTarget(target);
+                game.GraphicsDevice.Clear(Color.Transparent);
+                game.Screens.SpriteBatch.Begin();
+                particles.Draw(game.Screens.SpriteBatch, mode);
+                game.Screens.SpriteBatch.End();
+                game.GraphicsDevice.SetRenderTarget(null);
+                Color[] pixels = new Color[320 * 320];
+                target.GetData(pixels);
+                return pixels.Count(c => c != Color.Transparent);
+            };
+
+            Assert.Equal(0, lit(SpriteBlendMode.Additive));
+            particles.SpawnEffect(ParticleEffectType.FireworkExplosion, new Vector2(160, 160));
+            Assert.True(lit(SpriteBlendMode.Additive) > 0);
+            Assert.Equal(0, lit(SpriteBlendMode.AlphaBlend));
+
+            particles.Update(0.5f);
+            Assert.True(lit(SpriteBlendMode.Additive) > 0);
+            particles.Update(1.2f);
+            Assert.Equal(0, lit(SpriteBlendMode.Additive));
+        }
+
+        [Fact]
         public void AHighTotalOpensTheHighScores()
         {
-            Open(0);
-            WorldRules.playerScore[0] = 1000;
-            Field field = Board("0 0 0 A", "2 0 0 A");
-            Select(field.Tiles[0]);
-            Select(field.Tiles[1]);
-            game.Step(0.1, 100);
+            ClearTheBoard(1000);
             Assert.NotNull(game.Top<HighScoreScreen3>());
         }
     }
@@ -258,13 +327,14 @@ namespace MahjongMoves.Tests
             game.Press(Keys.Space, Keys.Space);
             Assert.Equal(4, board.Field.Tiles.Count);
 
+            var placed = board.Field.Tiles.Values.Select(t => (t.X, t.Y, t.Z)).ToArray();
             game.Press(Keys.Y);
-            Assert.True(File.Exists(Path.Combine(saves, "MahjongMoves", "SavedGames", "MahjongMoves", "MyLayout0.sav")));
+            Assert.True(File.Exists(Path.Combine(SavedGames, "MyLayout0.sav")));
             game.Press(Keys.X);
             Assert.Equal(3, board.Field.Tiles.Count);
 
             game.Press(Keys.B);
-            Assert.Equal(4, board.Field.Tiles.Count);
+            Assert.Equal(placed, board.Field.Tiles.Values.Select(t => (t.X, t.Y, t.Z)));
 
             game.Press(Keys.PageUp, Keys.B);
             Assert.Equal(1, WorldRules.currentSaveSlot);

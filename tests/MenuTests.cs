@@ -13,7 +13,7 @@ namespace MahjongMoves.Tests
         [Fact]
         public void SplashLeadsThroughTheStorageScreenToTheMainMenu()
         {
-            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(saves, "MahjongMoves", "SavedGames", "MahjongMoves")).FullName, "GameOptions.sav"),
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(SavedGames).FullName, "GameOptions.sav"),
                 "<MajGameSettingsData><moveTimerOn>true</moveTimerOn><startingLayout>2</startingLayout><musicVolume>0.3</musicVolume></MajGameSettingsData>");
             game.Step(0.1, 15);
             Assert.Equal(new[] { typeof(BackgroundScreen), typeof(MainMenuScreen), typeof(SplashMenuScreen) },
@@ -49,15 +49,25 @@ namespace MahjongMoves.Tests
         }
 
         [Fact]
-        public void CancelAsksAndNoKeepsTheGame()
+        public void CancelAsksInAPopupThatTransitionsOnAndOffAndNoKeepsTheGame()
         {
             ToMainMenu();
+            MainMenuScreen menu = game.Top<MainMenuScreen>();
             game.Press(Keys.Escape);
-            Assert.NotNull(game.Top<MessageBoxScreen>());
+            MessageBoxScreen popup = game.Top<MessageBoxScreen>();
+            Assert.Equal(ScreenState.TransitionOn, popup.ScreenState);
+            Assert.InRange(popup.TransitionAlpha, 1, 254);
+            game.Step(0.1, 3);
+            Assert.Equal(ScreenState.Active, popup.ScreenState);
+            Assert.Equal(255, popup.TransitionAlpha);
+            Assert.Equal(ScreenState.Active, menu.ScreenState);
+            Assert.False(menu.IsActive);
 
             game.Press(Keys.Escape);
-            game.Step(0.1, 20);
-            Assert.Null(game.Top<MessageBoxScreen>());
+            Assert.Equal(ScreenState.TransitionOff, popup.ScreenState);
+            Assert.Contains(popup, game.Screens.GetScreens());
+            game.Step(0.1, 3);
+            Assert.DoesNotContain(popup, game.Screens.GetScreens());
             Assert.Null(game.Top<DontForgetToRateScreen>());
             Assert.False(game.TakeExitRequest());
         }
@@ -90,10 +100,12 @@ namespace MahjongMoves.Tests
         public void CreditsOpenAndSelectGoesBack()
         {
             ToMainMenu();
+            MainMenuScreen menu = game.Top<MainMenuScreen>();
             game.Press(Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
             Assert.NotNull(game.Top<CreditsScreen>());
             game.Step(0.1, 15);
             Assert.Equal(BackgroundScreen.BGScreen.credits, BackgroundScreen.currentBGScreen);
+            Assert.Equal(ScreenState.Hidden, menu.ScreenState);
 
             game.Press(Keys.Enter);
             game.Step(0.1, 10);
@@ -146,7 +158,7 @@ namespace MahjongMoves.Tests
         }
     }
 
-    public class SoundTests : GameTest
+    public class SoundTests : BoardTest
     {
         static float CategoryVolume(string name)
         {
@@ -156,14 +168,12 @@ namespace MahjongMoves.Tests
         }
 
         [Fact]
-        public void CuesPlayAndTheOptionsVolumesSetTheirCategories()
+        public void TheGameMusicPlaysUntilQuitAndTheOptionsVolumesSetTheirCategories()
         {
-            ToMainMenu();
-            Cue music = AudioManager.GetCue("MahjongGameMusic");
-            music.Play();
-            Assert.True(music.IsPlaying);
-            foreach (string cue in new[] { "PairCollect", "MUM_jingle04", "explosionMedium", "groupFailSounds", "groupSuccessSounds", "menuMove", "menuSelect" })
-                AudioManager.PlayCue(cue);
+            Open(0);
+            Assert.True(WorldRules.gameBGMusic.IsPlaying);
+            Quit();
+            Assert.False(WorldRules.gameBGMusic.IsPlaying);
 
             game.Press(Keys.Down, Keys.Enter);
             game.Step(0.1, 15);
