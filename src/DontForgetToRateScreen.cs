@@ -351,8 +351,15 @@ namespace MahjongMoves
             // Open the file.
             Stream stream = container.OpenFile(filename, FileMode.Open);
 
-            XmlSerializer serializer = new XmlSerializer(typeof(WorldRules.HighScoreData));
-            WorldRules.highScores = (WorldRules.HighScoreData)serializer.Deserialize(stream);
+            // A damaged file leaves the scores held before.
+            try
+            {
+                XmlSerializer serializer = new XmlSerializer(typeof(WorldRules.HighScoreData));
+                WorldRules.highScores = (WorldRules.HighScoreData)serializer.Deserialize(stream);
+            }
+            catch (InvalidOperationException)
+            {
+            }
 
             stream.Close();
 

@@ -267,7 +267,7 @@ namespace MahjongMoves
                     
                     //cool effects
                     Random rand = new Random();
-                    int randSpeed = rand.Next(-speed, speed);
+                    int randSpeed = rand.Next(-Math.Abs(speed), Math.Abs(speed));
 
                     if (bobble)
                     {
@@ -351,7 +351,7 @@ namespace MahjongMoves
 
                     //cool effects
                     Random rand = new Random();
-                    int randSpeed = rand.Next(-speed, speed);
+                    int randSpeed = rand.Next(-Math.Abs(speed), Math.Abs(speed));
 
                     if (bobble)
                     {
@@ -462,7 +462,7 @@ namespace MahjongMoves
 
                     //cool effects
                     Random rand = new Random();
-                    int randSpeed = rand.Next(-speed, speed);
+                    int randSpeed = rand.Next(-Math.Abs(speed), Math.Abs(speed));
 
                     if (bobble)
                     {
@@ -617,7 +617,7 @@ namespace MahjongMoves
 
                     //cool effects
                     Random rand = new Random();
-                    int randSpeed = rand.Next(-speed, speed);
+                    int randSpeed = rand.Next(-Math.Abs(speed), Math.Abs(speed));
 
                     if (bobble)
                     {
@@ -683,7 +683,7 @@ namespace MahjongMoves
 
                 //cool effects
                 Random rand = new Random();
-                int randSpeed = rand.Next(-speed, speed);
+                int randSpeed = rand.Next(-Math.Abs(speed), Math.Abs(speed));
 
                 if (bobble)
                 {
@@ -753,7 +753,7 @@ namespace MahjongMoves
                             Draw(spriteBatch, fontStyle, x, workingY, currentLine, color, spacing, speed, amplitude, flash, bobble);
                             workingY += currentFont.CharacterHeight;
                             currentLine = "";
-                            currentLength = currentWord.Length;
+                            currentLength = 0;
                             break;
                     }
 

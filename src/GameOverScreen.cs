@@ -114,6 +114,8 @@ namespace MahjongMoves
                     //XP points are 100 for a correct answer,  plus 10pts for every second left (faster)
                     if (WorldRules.playerResponseTime[i] < 10)
                         WorldRules.playerQuestionScore[i] = 100 + (int)(10d * (10d - WorldRules.playerResponseTime[i]));
+                    else
+                        WorldRules.playerQuestionScore[i] = 100;
                 }
                 else
                     WorldRules.playerQuestionScore[i] = 0;
@@ -332,12 +334,10 @@ namespace MahjongMoves
                 }
                 else
                 {
+                    if (!time2Over && Accepted != null)
+                        Accepted(this, EventArgs.Empty);
                     time2Over = true;          
                 }
-
-                if (time2Over)
-                    if (Accepted != null)
-                        Accepted(this, EventArgs.Empty);
             }
 
             switch (playerResponse)

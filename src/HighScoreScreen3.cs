@@ -249,7 +249,7 @@ namespace MahjongMoves
             Rectangle outputRect = new Rectangle((int)(ctPos.X + 45), (int)(ctPos.Y + 24),
                 maxWidth - (int)(timer.PercentComplete * maxWidth), 40);
 
-            ScreenManager.SpriteBatch.Draw(blankTexture, outputRect, saveColor * (byte)(TransitionAlpha * 1f / 255f));
+            ScreenManager.SpriteBatch.Draw(blankTexture, outputRect, saveColor * (TransitionAlpha * 1f / 255f));
 
 
             Color colorDark = Color.White;
@@ -435,11 +435,15 @@ namespace MahjongMoves
                 // Open the file.
                 Stream stream = container.OpenFile(filename, FileMode.Open);
 
-                // Read the data from the file.
+                // Read the data from the file; a damaged file leaves the scores held before.
+                try
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(WorldRules.HighScoreData));
                     WorldRules.highScores = (WorldRules.HighScoreData)serializer.Deserialize(stream);
 
+                }
+                catch (InvalidOperationException)
+                {
                 }
 
                 // Dispose the container, to commit changes.

@@ -252,7 +252,7 @@ namespace MahjongMoves
 
             WorldRules.currentLayout = (WorldRules.currentLayout +1) % (WorldRules.LayoutPaths.Length - 1);
 
-            WorldRules.currentTileSet = rnd.Next(0, WorldRules.TileStyle.Length-1);
+            WorldRules.currentTileSet = rnd.Next(0, WorldRules.TileStyle.Length);
 
       
             LayoutFilename = WorldRules.LayoutPaths[WorldRules.currentLayout];
@@ -306,7 +306,7 @@ namespace MahjongMoves
             switch (WorldRules.tilesetChangeMode)
             {
                 case (int)SelectMode.Random:
-                    WorldRules.currentTileSet = rnd.Next(0, tileset-1);
+                    WorldRules.currentTileSet = rnd.Next(0, tileset);
                     break;
                 case (int)SelectMode.Sequence:
                     WorldRules.currentTileSet = WorldRules.currentTileSet % tileset;
@@ -317,7 +317,7 @@ namespace MahjongMoves
             {
                 
                 case (int)SelectMode.Random:
-                    WorldRules.currentLayout = rnd.Next(0, numLayouts-1);
+                    WorldRules.currentLayout = rnd.Next(0, numLayouts);
                     break;
                 case (int)SelectMode.Sequence:
                     WorldRules.currentLayout = WorldRules.currentLayout % numLayouts;
@@ -551,7 +551,7 @@ namespace MahjongMoves
 
             }
 
-            WorldRules.gameClockTime += gameTime.ElapsedGameTime.Milliseconds;
+            WorldRules.gameClockTime += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
       
 
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
@@ -584,6 +584,7 @@ namespace MahjongMoves
                     SaveTileLayout(JalsaDexGame.deviceManager.Device, WorldRules.currentSaveSlot);
 
                 panelView.SaveLayout = false;
+                _fileOperationInProgress = false;
             }
 
             if (panelView.LoadLayout && !_fileOperationInProgress)
@@ -594,6 +595,7 @@ namespace MahjongMoves
                     LoadTileLayout(JalsaDexGame.deviceManager.Device, WorldRules.currentSaveSlot);
 
                 panelView.LoadLayout = false;
+                _fileOperationInProgress = false;
             }
             if (panelView.LoadRandomLayout)
             {
@@ -625,7 +627,7 @@ namespace MahjongMoves
                 {
 
                     WorldRules.playerResponseTime[WorldRules.currentActivePlayer] = (WorldRules.gameClockTime / 1000);
-                    timeRecorded = false;
+                    timeRecorded = true;
 
                 }
 
@@ -944,6 +946,7 @@ namespace MahjongMoves
                     PanelView.ParticleEffectManager = null;
                     Field.ParticleEffectManager = null;
 
+                    particleEffectManager.UnregisterParticleEffect(ParticleEffectType.LaserExplosion);
                     particleEffectManager.UnregisterParticleEffect(ParticleEffectType.MineExplosion);
                     particleEffectManager.UnregisterParticleEffect(ParticleEffectType.RocketExplosion);
                     particleEffectManager.UnregisterParticleEffect(ParticleEffectType.RocketTrail);

@@ -169,17 +169,17 @@ namespace MahjongMoves
             // The outline is one pixel larger on every side and drawn first, so only its border
             // shows once the background covers it.
             Rectangle outline = new Rectangle(backgroundRectangle.X - 1, backgroundRectangle.Y - 1, backgroundRectangle.Width + 2, backgroundRectangle.Height + 2);
-            ScreenManager.DrawRectangle(outline, new Color(128f * TransitionAlpha / 255, 128f * TransitionAlpha / 255, 128f * TransitionAlpha / 255, (byte)(192f * TransitionAlpha / 255)));
+            ScreenManager.DrawRectangle(outline, new Color(128 * TransitionAlpha / 255, 128 * TransitionAlpha / 255, 128 * TransitionAlpha / 255, 192 * TransitionAlpha / 255));
 
             //Draw black background Transparent 
-            ScreenManager.DrawRectangle(backgroundRectangle, new Color(0f * TransitionAlpha / 255, 0f * TransitionAlpha / 255, 0f * TransitionAlpha / 255, (byte)(232f * TransitionAlpha / 255)));
+            ScreenManager.DrawRectangle(backgroundRectangle, new Color(0 * TransitionAlpha / 255, 0 * TransitionAlpha / 255, 0 * TransitionAlpha / 255, 232 * TransitionAlpha / 255));
 
             // Fade the text to alpha.
             ScreenManager.SpriteBatch.Begin();
             Font.DrawSFScaled(ScreenManager.SpriteBatch, ScreenManager.BBFont, (int)textPosition.X, (int)textPosition.Y, message, fadedRed, 0, 1.2f, 1.2f, 1, 1, false, false, 0);
 
             // Prompts reuse the orange-red at two thirds strength.
-            fadedRed = new Color(FadeRed.R / 1.5f * TransitionAlpha / 255, FadeRed.G / 1.5f * TransitionAlpha / 255, FadeRed.B / 1.5f * TransitionAlpha / 255, TransitionAlpha);
+            fadedRed = new Color((int)(FadeRed.R / 1.5f * TransitionAlpha / 255), (int)(FadeRed.G / 1.5f * TransitionAlpha / 255), (int)(FadeRed.B / 1.5f * TransitionAlpha / 255), TransitionAlpha);
             Font.DrawSFScaled(ScreenManager.SpriteBatch, ScreenManager.BBFont, (int)acceptTextPosition.X, (int)acceptTextPosition.Y, userTextA, fadedRed, 0, .7f, 1.2f, 1, 1, false, false, 0);
             // The button glyph is drawn 4 pixels above the prompt text, at the prompt's left edge.
             acceptTextPosition.Y += -4;

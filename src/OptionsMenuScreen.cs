@@ -236,6 +236,8 @@ namespace MahjongMoves
             // Get the path to save the game
             string fileName = WorldRules.OptionsFilename;
 
+            try
+            {
                 // Write the Options data into the opened file.
                 using (Stream stream = container.OpenFile(fileName, FileMode.Create))
                 {
@@ -244,7 +246,11 @@ namespace MahjongMoves
                     serializer.Serialize(stream, WorldRules.gameSettings);
                     stream.Close();
                 }
+            }
+            finally
+            {
                 container.Dispose();
+            }
 
                 return;
         }

@@ -239,7 +239,7 @@ namespace MahjongMoves
                                                         tint.B, TransitionAlpha));
 
             if (playMode)
-                ScreenManager.SpriteBatch.Draw(controlsTexturePlay, new Vector2(640 - (controlsTextureEdit.Width / 2), 150),
+                ScreenManager.SpriteBatch.Draw(controlsTexturePlay, new Vector2(640 - (controlsTexturePlay.Width / 2), 150),
                 new Color(tint.R * TransitionAlpha / 255, tint.G * TransitionAlpha / 255,
                                 tint.B * TransitionAlpha / 255, TransitionAlpha));
             else

@@ -36,8 +36,8 @@ namespace MahjongMoves
         public string cName;
         public string qCalcOrder = "";
         /// <summary>
-        /// Set from the host packet. In calculation questions B and C are placed in the text and A
-        /// becomes the right answer.
+        /// Set by the constructor and from the host packet. In calculation questions B and C are
+        /// placed in the text and A becomes the right answer.
         /// </summary>
         public int A;
         public int B;
@@ -110,6 +110,9 @@ namespace MahjongMoves
             this.bName = bName;
             this.cName = cName;
             //CALC
+            this.A = A;
+            this.B = B;
+            this.C = C;
             this.qCalcOrder = qCalcOrder;
             this.qRightAnswer = qRightAnswer;
             this.qTopic = qTopic;

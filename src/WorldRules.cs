@@ -361,7 +361,7 @@ namespace MahjongMoves
 			AvatarAnimationPreset.Clap,
 			AvatarAnimationPreset.FemaleLaugh,
 			AvatarAnimationPreset.MaleLaugh,
-			AvatarAnimationPreset.FemaleIdleLookAround
+			AvatarAnimationPreset.Wave
 		};
 
 		/// <summary>
@@ -721,10 +721,11 @@ namespace MahjongMoves
 			if (result.IsCompleted)
 				index = (int)result.AsyncState;
 
-			// A valid description fills the slot directly; LoadAvatar already disposed and emptied
-			// the slot, so nothing needs disposing here.
+			// A valid description fills the slot, releasing a renderer that an earlier fetch for the
+			// same slot put there.
 			if (description.IsValid)
 			{
+				UnloadAvatar(index);
 				avatarRenderer[index] = new AvatarRenderer(description);
 			}
 			else

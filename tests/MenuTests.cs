@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using MahjongMoves;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -60,6 +61,10 @@ namespace MahjongMoves.Tests
             game.Step(0.1, 3);
             Assert.Equal(ScreenState.Active, popup.ScreenState);
             Assert.Equal(255, popup.TransitionAlpha);
+            // The prompts are drawn in the orange-red at two thirds strength.
+            Color[] screen = new Color[1280 * 720];
+            game.GraphicsDevice.GetBackBufferData(screen);
+            Assert.Contains(new Color(170, 46, 0), screen);
             Assert.Equal(ScreenState.Active, menu.ScreenState);
             Assert.False(menu.IsActive);
 
