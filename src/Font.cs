@@ -286,7 +286,7 @@ namespace MahjongMoves
                         // colour's own alpha is replaced. With pulseFactor 0.5 the factor is 180,
                         // so a red of 200 becomes 200 * 180 / 255 = 141 at alpha 180.
                         byte effectColor = (byte)(pulseFactor * 150.0 + 105);
-                        drawColor = new Color((color.R * effectColor) / 255, (color.G * effectColor) / 255, (color.B * effectColor) / 255, (int)effectColor);
+                        drawColor = new Color((color.R * effectColor) / 255, (color.G * effectColor) / 255, (color.B * effectColor) / 255, effectColor);
                     }
                     spriteBatch.Draw(fontTextures[(int)fontStyle],
                                      new Vector2(workingX, workingY),
@@ -314,7 +314,7 @@ namespace MahjongMoves
 
             // For example, font01 (width 32) with spacing 10 and scale 2 gives (32 + 3.2) * 2 =
             // 70.4 pixels per character.
-            float charWidth = ((float)currentFont.CharacterWidth + (float)currentFont.CharacterWidth * spacing / 100.0f) * scale;
+            float charWidth = (currentFont.CharacterWidth + (float)currentFont.CharacterWidth * spacing / 100.0f) * scale;
 
             float wordWidth = 0;
 
@@ -363,7 +363,7 @@ namespace MahjongMoves
                     if (flash)
                     {
                         byte effectColor = (byte)(pulseFactor * 150.0 + 105);
-                        drawColor = new Color((color.R * effectColor) / 255, (color.G * effectColor) / 255, (color.B * effectColor) / 255, (int)effectColor);
+                        drawColor = new Color((color.R * effectColor) / 255, (color.G * effectColor) / 255, (color.B * effectColor) / 255, effectColor);
                     }
 
                     // The glyph is cut out at its unscaled size and scale enlarges it about its
@@ -431,7 +431,7 @@ namespace MahjongMoves
             {
                 // Width comes from MeasureString of the lone character, so only xScale affects the
                 // advance, while yScale only changes the drawn height.
-                charWidth = ((float)currentFont.MeasureString(digits[index].ToString()).X) * xScale;
+                charWidth = currentFont.MeasureString(digits[index].ToString()).X * xScale;
                 work += charWidth;
             }
 
@@ -445,7 +445,7 @@ namespace MahjongMoves
             {
                 // Measured again per character, so a space advances by its real width in this
                 // font.
-                charWidth = ((float)currentFont.MeasureString(digits[index].ToString()).X) * xScale;
+                charWidth = currentFont.MeasureString(digits[index].ToString()).X * xScale;
 
                 // If character is a space, we don't need to draw anything
                 if (digits[index] == ' ')
@@ -473,7 +473,7 @@ namespace MahjongMoves
                     if (flash)
                     {
                         byte effectColor = (byte)(pulseFactor * 150.0 + 105);
-                        drawColor = new Color((color.R * effectColor) / 255, (color.G * effectColor) / 255, (color.B * effectColor) / 255, (int)effectColor);
+                        drawColor = new Color((color.R * effectColor) / 255, (color.G * effectColor) / 255, (color.B * effectColor) / 255, effectColor);
                     }
 
 
@@ -585,7 +585,7 @@ namespace MahjongMoves
             // Retrieve font info
             FontInfo currentFont = fontInfo[(int)fontStyle];
 
-            float charWidth = ((float)currentFont.CharacterWidth + (float)currentFont.CharacterWidth * spacing / 100.0f) * scale;
+            float charWidth = (currentFont.CharacterWidth + (float)currentFont.CharacterWidth * spacing / 100.0f) * scale;
 
             float wordWidth = 0;
 
@@ -628,7 +628,7 @@ namespace MahjongMoves
                     if (flash)
                     {
                         byte effectColor = (byte)(pulseFactor * 150.0 + 105);
-                        drawColor = new Color((color.R * effectColor) / 255, (color.G * effectColor) / 255, (color.B * effectColor) / 255, (int)effectColor);
+                        drawColor = new Color((color.R * effectColor) / 255, (color.G * effectColor) / 255, (color.B * effectColor) / 255, effectColor);
                     }
 
                     spriteBatch.Draw(
@@ -696,7 +696,7 @@ namespace MahjongMoves
                 if (flash)
                 {
                     byte effectColor = (byte)(pulseFactor * 150.0 + 105);
-                    drawColor = new Color((color.R * effectColor) / 255, (color.G * effectColor) / 255, (color.B * effectColor) / 255, (int)effectColor);
+                    drawColor = new Color((color.R * effectColor) / 255, (color.G * effectColor) / 255, (color.B * effectColor) / 255, effectColor);
                 }
 
                 Rectangle sourceRect = new Rectangle((currentCharacter * currentFont.CharacterSpacing) % fontTextures[(int)fontStyle].Width + currentFont.StartOffset,

@@ -407,8 +407,8 @@ namespace MahjongMoves
 
             int borderSize = 5;
 
-            Rectangle backgroundRectangle = new Rectangle((int)(240), (int)(160), 800, 500);
-            Rectangle backgroundRectangle2 = new Rectangle((int)(300), (int)(250), 650, 150);
+            Rectangle backgroundRectangle = new Rectangle((240), (160), 800, 500);
+            Rectangle backgroundRectangle2 = new Rectangle((300), (250), 650, 150);
             
             Vector2 scorePosition = new Vector2(240, 160);
             Vector2 highScorePosition = new Vector2((viewportSize.X - currentTitleTexture.Width) / 2, viewportSize.Y * 0.05f);
@@ -438,7 +438,7 @@ namespace MahjongMoves
 
             ScreenManager.SpriteBatch.Draw(BGTexture, Vector2.Zero, WorldRules.currentBoardColor);
 
-            ScreenManager.SpriteBatch.Draw(currentTitleTexture, highScorePosition, new Color((int)whiteColor.R, (int)whiteColor.G, (int)whiteColor.B, TransitionAlpha));
+            ScreenManager.SpriteBatch.Draw(currentTitleTexture, highScorePosition, new Color(whiteColor.R, whiteColor.G, whiteColor.B, TransitionAlpha));
 
             for (int i = 1; i < 15; i++)
             {
@@ -450,13 +450,13 @@ namespace MahjongMoves
                     lanternY[i] -= (.014f * lanternHeight[i]);
                 else
                 {
-                    lanternHeight[i] = (float)((int)((lanternY[i] - 450) / 2));
+                    lanternHeight[i] = (int)((lanternY[i] - 450) / 2);
                 }
 
                 Rectangle tempLantern = new Rectangle((int)lanternX[i], (int)(lanternY[i]) - (int)lanternHeight[i], lanternFlash, (int)lanternHeight[i]);
                 Color tempColor = Color.White * (rnd.Next(88, 99) / 100f);
-                tempColor = new Color((int)tempColor.R, tempColor.G - i *3, tempColor.B - i*2);
-                ScreenManager.SpriteBatch.Draw(lanternTexture, tempLantern, new Color((int)tempColor.R, (int)tempColor.G, (int)tempColor.B, TransitionAlpha));
+                tempColor = new Color(tempColor.R, tempColor.G - i *3, tempColor.B - i*2);
+                ScreenManager.SpriteBatch.Draw(lanternTexture, tempLantern, new Color(tempColor.R, tempColor.G, tempColor.B, TransitionAlpha));
             }
 
             Vector2 columnBase = new Vector2(400, 680);
@@ -491,7 +491,7 @@ namespace MahjongMoves
             if (time2Over)
             {
                 Vector2 quitMessagePos = new Vector2(viewportSize.X / 2 - quitMessageTexture.Width / 2, columnBaseY + 15);
-                ScreenManager.SpriteBatch.Draw(quitMessageTexture, quitMessagePos, new Color((int)whiteColor.R, (int)whiteColor.G, (int)whiteColor.B, TransitionAlpha));
+                ScreenManager.SpriteBatch.Draw(quitMessageTexture, quitMessagePos, new Color(whiteColor.R, whiteColor.G, whiteColor.B, TransitionAlpha));
             }
 
             // load players names
@@ -512,14 +512,14 @@ namespace MahjongMoves
                 if (!time1Over)
                 {
                     showScore[i] = WorldRules.playerScore[i];
-                    columnHeight[i] = (int)(200 * timer.PercentComplete * WorldRules.playerScore[i] / (float)winningScore);
+                    columnHeight[i] = (int)(200 * timer.PercentComplete * WorldRules.playerScore[i] / winningScore);
                     contentFactor = timer.PercentComplete;                        
                 }
                 // Games over 2 scoring
                 else
                 {
                     showScore[i] = WorldRules.playerTotalScore[i];
-                    columnHeight[i] = (int)(200 * timer2.PercentComplete * WorldRules.playerTotalScore[i] / (float)winningTotalScore);
+                    columnHeight[i] = (int)(200 * timer2.PercentComplete * WorldRules.playerTotalScore[i] / winningTotalScore);
                     contentFactor = timer2.PercentComplete;
 
                 }
@@ -533,7 +533,7 @@ namespace MahjongMoves
                 {
                     ScreenManager.SpriteBatch.Draw(columnTexture, tempColumn, new Microsoft.Xna.Framework.Color((int)tempPlayerColor.R, (int)tempPlayerColor.G, (int)tempPlayerColor.B, 150));
 
-                    Vector2 columnTopPos = new Vector2((float)(tempColumn.X - 15), (float)(tempColumn.Y - 25));
+                    Vector2 columnTopPos = new Vector2(tempColumn.X - 15, tempColumn.Y - 25);
 
                     int columnTopWidth = 210;
 
@@ -628,7 +628,7 @@ namespace MahjongMoves
             int grade = WorldRules.playerGrade[WorldRules.currentActivePlayer];
             string gradeExplanationText = WorldRules.skillLevelExplanation[grade * 2] + ": " + WorldRules.skillLevelExplanation[(grade * 2) + 1];
 
-            Font.DrawSFWrapped2(ScreenManager.SpriteBatch, SFName.BBFont, (int)780, (int)430, 470, gradeExplanationText, new Microsoft.Xna.Framework.Color((int)(playerColorForTurn.R  * TransitionAlpha/255), (int)(playerColorForTurn.G * TransitionAlpha / 255), (int)(playerColorForTurn.B * TransitionAlpha / 255),TransitionAlpha ), 0, .7f, 1.0f, 1, 1, false, false);
+            Font.DrawSFWrapped2(ScreenManager.SpriteBatch, SFName.BBFont, 780, 430, 470, gradeExplanationText, new Microsoft.Xna.Framework.Color(playerColorForTurn.R  * TransitionAlpha/255, playerColorForTurn.G * TransitionAlpha / 255, playerColorForTurn.B * TransitionAlpha / 255,TransitionAlpha ), 0, .7f, 1.0f, 1, 1, false, false);
 
             ScreenManager.SpriteBatch.End();
 
@@ -647,7 +647,7 @@ namespace MahjongMoves
             for (int i = 0; i < 4; i++)
             {
                 viewport.X = 250 + 220 * i;
-                viewport.Y = (int)(columnBaseY - columnHeight[i]) - 320;
+                viewport.Y = columnBaseY - columnHeight[i] - 320;
 
                 ScreenManager.GraphicsDevice.Viewport = viewport;
 

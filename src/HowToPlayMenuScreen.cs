@@ -158,7 +158,7 @@ namespace MahjongMoves
                     currentTitleTexture = titleTexture[iconIndex];
                     spriteBatch.Draw(currentTitleTexture, titleLocxy, new Color(color.R, color.G, color.B, (int)TransitionAlpha));
 
-                    Font.DrawSFWrapped2(ScreenManager.SpriteBatch, SFName.BBTinyFont, 560, 500, 280, message, new Color(textColor.R * TransitionAlpha / 255, textColor.G * TransitionAlpha / 255, textColor.B * TransitionAlpha / 255, (int)(TransitionAlpha)), 0, 1.3f, 1.1f, 1, 1, false, false);
+                    Font.DrawSFWrapped2(ScreenManager.SpriteBatch, SFName.BBTinyFont, 560, 500, 280, message, new Color(textColor.R * TransitionAlpha / 255, textColor.G * TransitionAlpha / 255, textColor.B * TransitionAlpha / 255, TransitionAlpha), 0, 1.3f, 1.1f, 1, 1, false, false);
                    
                     break;
                 case 1: 
@@ -167,7 +167,7 @@ namespace MahjongMoves
 
                     if (TransitionPosition == 0)
                     {
-                        Font.DrawSFWrapped(ScreenManager.SpriteBatch, BBFont, 560, 500, 350, message, new Color(textColor.R * TransitionAlpha / 255, textColor.G * TransitionAlpha / 255, textColor.B * TransitionAlpha / 255, (int)(TransitionAlpha)), 0, 1.0f, 1.0f, 1, 1, false, false);
+                        Font.DrawSFWrapped(ScreenManager.SpriteBatch, BBFont, 560, 500, 350, message, new Color(textColor.R * TransitionAlpha / 255, textColor.G * TransitionAlpha / 255, textColor.B * TransitionAlpha / 255, TransitionAlpha), 0, 1.0f, 1.0f, 1, 1, false, false);
                     
 
                         int explanationOffsetY = 195;

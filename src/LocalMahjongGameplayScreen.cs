@@ -786,18 +786,18 @@ namespace MahjongMoves
 
             // Draw clouds
             Color brighterColor = Color.Gray;
-            ScreenManager.SpriteBatch.Draw(imageBGTexture, new Vector2(0, 50), new Color(brighterColor.R * TransitionAlpha / 255, brighterColor.G * TransitionAlpha / 255, brighterColor.B * TransitionAlpha / 255, (int)TransitionAlpha));
+            ScreenManager.SpriteBatch.Draw(imageBGTexture, new Vector2(0, 50), new Color(brighterColor.R * TransitionAlpha / 255, brighterColor.G * TransitionAlpha / 255, brighterColor.B * TransitionAlpha / 255, TransitionAlpha));
 
 
 
             Color cc = WorldRules.currentBoardColor;
             if (panelView.Mode == PanelMode.Edit)
             {
-                ScreenManager.SpriteBatch.Draw(editBGTexture, new Vector2(0, 0), new Color(cc.R * TransitionAlpha / 255, cc.G * TransitionAlpha / 255, cc.B * TransitionAlpha / 255, (int)TransitionAlpha));
+                ScreenManager.SpriteBatch.Draw(editBGTexture, new Vector2(0, 0), new Color(cc.R * TransitionAlpha / 255, cc.G * TransitionAlpha / 255, cc.B * TransitionAlpha / 255, TransitionAlpha));
             }
             else
             {
-                ScreenManager.SpriteBatch.Draw(gameBGTexture, new Vector2(0, 0), new Color(cc.R * TransitionAlpha / 255, cc.G * TransitionAlpha / 255, cc.B * TransitionAlpha / 255, (int)TransitionAlpha));
+                ScreenManager.SpriteBatch.Draw(gameBGTexture, new Vector2(0, 0), new Color(cc.R * TransitionAlpha / 255, cc.G * TransitionAlpha / 255, cc.B * TransitionAlpha / 255, TransitionAlpha));
             }
     
 
@@ -812,7 +812,7 @@ namespace MahjongMoves
                     for (int i = 0; i < 4; i++)
                     {
                         if (!WorldRules.activePlayer[i])
-                            ScreenManager.SpriteBatch.Draw(pressStartTexture, imageloc, new Color((int)(bgcol.R), (int)(bgcol.G), (int)(bgcol.B), (int)TransitionAlpha));
+                            ScreenManager.SpriteBatch.Draw(pressStartTexture, imageloc, new Color(bgcol.R, bgcol.G, bgcol.B, TransitionAlpha));
 
                         // DRAW Timer
                         if (timerStarted && !timerEnded)

@@ -201,7 +201,7 @@ namespace MahjongMoves
                 }
                 // Alpha comes from TransitionAlpha, so entries fade as they slide.
                 mColor = new Color(mColor.R, mColor.G, mColor.B, TransitionAlpha);
-                Vector2 center = new Vector2(0, (float)(ScreenManager.BBFont.LineSpacing / 2));
+                Vector2 center = new Vector2(0, ScreenManager.BBFont.LineSpacing / 2);
 
                 Vector2 textSize = (ScreenManager.BBLrgFont.MeasureString(menuEntries[i]));
 

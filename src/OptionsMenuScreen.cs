@@ -153,7 +153,7 @@ namespace MahjongMoves
                         MenuEntries.Add("Layout Change Mode: " + selectMode[layoutChangeMode]);
                         MenuEntries.Add("Layout Source: " + layoutSourceNames[layoutSource]);
                         MenuEntries.Add("Starting Tileset: " + startingTileset);
-                        MenuEntries.Add("Tileset Change Mode: " + selectMode[(int)tilesetChangeMode]);
+                        MenuEntries.Add("Tileset Change Mode: " + selectMode[tilesetChangeMode]);
                         MenuEntries.Add("Mouse Speed: " + (mouseSpeed * 2));
                         MenuEntries.Add("Music Volume: " + displayMusicVolume);
                         MenuEntries.Add("SFX Volume: " + displaySFXVolume);
@@ -671,10 +671,10 @@ namespace MahjongMoves
                 // Set the alpha of all the pieces to be the same as the current Transition Alpha
                 ScreenManager.SpriteBatch.Begin();
                 Color tempColor = new Color(
-                    (((int)color.R) / 255) * TransitionAlpha,
-                    (((int)color.G) / 255) * TransitionAlpha,
-                    (((int)color.B) / 255) * TransitionAlpha,
-                    (int)TransitionAlpha);
+                    (color.R / 255) * TransitionAlpha,
+                    (color.G / 255) * TransitionAlpha,
+                    (color.B / 255) * TransitionAlpha,
+                    TransitionAlpha);
 
                 ScreenManager.SpriteBatch.Draw(titleTexture, titleTextPosition, tempColor);
                 ScreenManager.SpriteBatch.Draw(exitTexture, new Vector2(1030, titleTextPosition.Y), tempColor);
