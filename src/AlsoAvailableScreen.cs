@@ -73,8 +73,6 @@ namespace MahjongMoves
             currentTitleTexture = titleTexture[iconIndex];
 
             BBFont = ScreenManager.Content.Load<SpriteFont>("Fonts/KootenaySmallFont");
-            int centerScreenX = ScreenManager.GraphicsDevice.Viewport.Width;
-            int centerScreenY = ScreenManager.GraphicsDevice.Viewport.Height;
 
             base.LoadContent();
         }

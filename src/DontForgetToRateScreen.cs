@@ -199,26 +199,11 @@ namespace MahjongMoves
             Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
             
             Color headerColor = Color.White;
-            Vector2 titleOrigin;
             Vector2 ORIGIN = new Vector2(0.0f, 0.0f);
             Vector2 titlePosition = new Vector2((viewportSize.X - titleTexture0.Width) / 2, viewportSize.Y * 0.03f);
-            
-            const int WIDTH = 165, HEIGHT = 50;
-        
-            float scale;
 
             float ARGH = (float)Math.Pow((double)TransitionPosition, 2);
             titlePosition.Y -= ARGH * 256;
-
-            Rectangle borderRectangle = new Rectangle(240, 160, 800, 500);
-            
-            Rectangle barRectangle = new Rectangle(280, 200, 700, 150);
-            
-            const int borderSize = 5;
-            Rectangle borderRectangleWhite = new Rectangle(borderRectangle.X - borderSize,
-            borderRectangle.Y - borderSize,
-            borderRectangle.Width + 2 * borderSize,
-            borderRectangle.Height + 2 * borderSize);
 
             spriteBatch = ScreenManager.SpriteBatch;
 

@@ -180,8 +180,6 @@ namespace MahjongMoves
             BackgroundScreen.currentBGScreen = BackgroundScreen.BGScreen.results;
             currentTitleTexture = titleTexture0;
 
-			int viewportWidth = ScreenManager.GraphicsDevice.Viewport.Width;
-            int viewportHeight = ScreenManager.GraphicsDevice.Viewport.Height;
                     
 			particleEffectManager = new ParticleEffectManager(ScreenManager.Content);
             particleEffectManager.RegisterParticleEffect(ParticleEffectType.FireworkExplosion, "Particles/fireworkExplosion.xml", 40);
@@ -375,18 +373,7 @@ namespace MahjongMoves
             Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
             
 
-            // The background includes a border somewhat larger than the text itself.
-
-            Color BGColor = new Color(255, 255, 255, (int)TransitionAlpha);
-            Color wrongColor = Color.Red;
-            Color middleColor = Color.DarkOrange;
-            Color lowColor = Color.Gray;
-            lowColor.R = 255;
-            Color highColor = Color.LightBlue;
-            Color specialColor = Color.Yellow;
             Color whiteColor = Color.White;
-            Rectangle tempRect;
-            wrongColor.A = TransitionAlpha;
 
 
             if (!highScoreEntered && testHS && WorldRules.remainingRounds == 0 && time2Over)
@@ -405,24 +392,9 @@ namespace MahjongMoves
             }
 
 
-            int borderSize = 5;
-
-            Rectangle backgroundRectangle = new Rectangle((240), (160), 800, 500);
-            Rectangle backgroundRectangle2 = new Rectangle((300), (250), 650, 150);
-            
             Vector2 scorePosition = new Vector2(240, 160);
             Vector2 highScorePosition = new Vector2((viewportSize.X - currentTitleTexture.Width) / 2, viewportSize.Y * 0.05f);
             resourcePosition = new Vector2(scorePosition.X + 40, scorePosition.Y + 220);
-
-            Vector2 FirstRowpos = new Vector2(scorePosition.X + 100, scorePosition.Y + 225);
-            Vector2 SecondRowpos = new Vector2(scorePosition.X + 100, scorePosition.Y + 290);
-            Vector2 ThirdRowpos = new Vector2(scorePosition.X + 100, scorePosition.Y + 355);
-            Vector2 FourthRowpos = new Vector2(scorePosition.X + 100, scorePosition.Y + 420);
-            Vector2 descriptionPos = new Vector2(scorePosition.X + 100, scorePosition.Y + 225);
-            Vector2 questionPos = new Vector2(scorePosition.X + 100, scorePosition.Y + 355);
-
-            int playerScoreBoxW = 165;
-            int playerScoreBoxH = 50;
 
             float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
 
@@ -458,14 +430,6 @@ namespace MahjongMoves
                 tempColor = new Color(tempColor.R, tempColor.G - i *3, tempColor.B - i*2);
                 ScreenManager.SpriteBatch.Draw(lanternTexture, tempLantern, new Color(tempColor.R, tempColor.G, tempColor.B, TransitionAlpha));
             }
-
-            Vector2 columnBase = new Vector2(400, 680);
-            Color[] tempColorArr = new Color[] { middleColor, lowColor, highColor, specialColor };
-            int[] x;
-            int[] y;
-
-            x = new int[] { (int)FirstRowpos.X, (int)FirstRowpos.X + 315, (int)FirstRowpos.X + 430, (int)FirstRowpos.X + 545 };
-            y = new int[] { (int)FirstRowpos.Y, (int)SecondRowpos.Y, (int)ThirdRowpos.Y, (int)FourthRowpos.Y };
 
             // how long is showing number
             if (timer.CurrentDuration > nextSoundTime && playerShow < 4)

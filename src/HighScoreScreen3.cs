@@ -219,7 +219,6 @@ namespace MahjongMoves
             Vector2 ctPos = new Vector2(0, 0);
             Vector2 sbPos = new Vector2((viewportSize.X - titleTexture0.Width) / 2, viewportSize.Y * .03f);
 
-            int rowSpacing = 165;
             int tabSpacing = 50;
 
 
@@ -228,13 +227,6 @@ namespace MahjongMoves
 
 
 
-
-            Rectangle questionBoxRect = new Rectangle(240, 160, 800, 500);
-            Rectangle questionRect = new Rectangle(280, 200, 700, 150);
-            int borderWidth = 5;
-
-            Rectangle questionBoxBorderRect = new Rectangle(questionBoxRect.X - borderWidth,
-                questionBoxRect.Y - borderWidth, questionBoxRect.Width + 2 * borderWidth, questionBoxRect.Height + 2 * borderWidth);
 
 
             ScreenManager.SpriteBatch.Begin();

@@ -44,8 +44,6 @@ namespace MahjongMoves
             currentTitleTexture = titleTexture[iconIndex];
 
             BBFont = ScreenManager.Content.Load<SpriteFont>("Fonts/KootenaySmallFont");
-            int width = ScreenManager.GraphicsDevice.Viewport.Width;
-            int height = ScreenManager.GraphicsDevice.Viewport.Height;
 
             base.LoadContent();
         }
@@ -215,7 +213,6 @@ namespace MahjongMoves
                             if (iconString == "6")
                                 iconIndex = 9;
                             currentTitleTexture = titleTexture[iconIndex];
-                            int xyOffset = 0;
                             int iconDeltaValue = 0;
                             Color iconDrawColor = Color.White;
                             if (WorldRules.iconHangmanValue[iconIndex] < 0)

@@ -360,9 +360,7 @@ namespace MahjongMoves
         /// </summary>
         public Vector2 LeftStickPosition()
         {
-            Vector2 Value = LeftStickPos(currentPlayer);
-
-            return Value;
+            return LeftStickPos(currentPlayer);
         }
         /// <summary>
         /// Raw left-stick vector for the given pad, with each axis in -1..1 and Y positive when
@@ -370,15 +368,12 @@ namespace MahjongMoves
         /// </summary>
         public Vector2 LeftStickPos(PlayerIndex playerIndex)
         {
-            Vector2 Value = CurrentGamePadStates[(int)playerIndex].ThumbSticks.Left;
-            return Value;
+            return CurrentGamePadStates[(int)playerIndex].ThumbSticks.Left;
         }
         public float RightTriggerValue()
         {
             // Right trigger of currentPlayer's pad, from 0 when released to 1 when fully pressed.
-            float Value = CurrentGamePadStates[(int)currentPlayer].Triggers.Right;
-
-            return Value;
+            return CurrentGamePadStates[(int)currentPlayer].Triggers.Right;
         }
         public bool NewLeftStickDirection(PlayerIndex playerIndex, string direction)
         {

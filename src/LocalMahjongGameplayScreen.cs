@@ -213,8 +213,6 @@ namespace MahjongMoves
             }
 
 
-            int w = ScreenManager.GraphicsDevice.Viewport.Width;
-            int h = ScreenManager.GraphicsDevice.Viewport.Height;
 
 
 
@@ -336,7 +334,6 @@ namespace MahjongMoves
 
             panelView.Field = _field;
 
-            string display = "Layout:" + LayoutFilename + "\r\nLayout" + WorldRules.currentLayout + "\r\nTileset:" + WorldRules.currentTileSet;
 
             
         }
@@ -590,7 +587,6 @@ namespace MahjongMoves
             if (panelView.LoadLayout && !_fileOperationInProgress)
             {
                 _fileOperationInProgress = true;
-                Random rnd = new Random();
                 if (JalsaDexGame.deviceManager.Device.IsConnected && _field != null)
                     LoadTileLayout(JalsaDexGame.deviceManager.Device, WorldRules.currentSaveSlot);
 
@@ -850,7 +846,6 @@ namespace MahjongMoves
 
 
 
-            Color messColor = Color.Lerp(WorldRules.currentBoardColor, Color.White, 0.45f);
 
 
 

@@ -81,8 +81,6 @@ namespace MahjongMoves
         {
             cursorTexture = ScreenManager.Game.Content.Load<Texture2D>("Textures/mousePointer");
 
-            int width = ScreenManager.GraphicsDevice.Viewport.Width;
-            int height = ScreenManager.GraphicsDevice.Viewport.Height;
 
             base.LoadContent();
         }
@@ -246,7 +244,6 @@ namespace MahjongMoves
             Color color = Color.Red;
 
             ScreenManager.SpriteBatch.Begin();
-            Vector2 cursorPosition = new Vector2(mouseState.X, mouseState.Y);
             color.A = TransitionAlpha;
             cursorAngle = -45 * MathHelper.Pi / 180;
             ScreenManager.SpriteBatch.End();

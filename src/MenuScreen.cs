@@ -57,8 +57,6 @@ namespace MahjongMoves
         public override void LoadContent()
         {
             cursorTexture = ScreenManager.Game.Content.Load<Texture2D>("Textures/mousePointer");
-            int width = ScreenManager.GraphicsDevice.Viewport.Width;
-            int height = ScreenManager.GraphicsDevice.Viewport.Height;
 
             base.LoadContent();
         }
@@ -160,7 +158,6 @@ namespace MahjongMoves
         /// </summary>
         public override void Draw(GameTime gameTime)
         {
-            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             // Layout uses a fixed 1280x720 rather than the real viewport, so entries centre on X
             // 640 whatever the window size.
             Vector2 viewportSize = new Vector2(1280, 720);
@@ -201,7 +198,6 @@ namespace MahjongMoves
                 }
                 // Alpha comes from TransitionAlpha, so entries fade as they slide.
                 mColor = new Color(mColor.R, mColor.G, mColor.B, TransitionAlpha);
-                Vector2 center = new Vector2(0, ScreenManager.BBFont.LineSpacing / 2);
 
                 Vector2 textSize = (ScreenManager.BBLrgFont.MeasureString(menuEntries[i]));
 
@@ -237,8 +233,6 @@ namespace MahjongMoves
             }
 
             mouseVisible = false;
-
-            float MousePointerRotation = -MathHelper.PiOver4;
 
 
             if (mouseVisible)

@@ -115,8 +115,6 @@ namespace MahjongMoves
             LBRBTexture = this.ScreenManager.Game.Content.Load<Texture2D>("Textures/Headers/LBMinusRBplus");
             chilliTexture = this.ScreenManager.Game.Content.Load<Texture2D>("Textures/subRed");
 
-            int midX = ScreenManager.GraphicsDevice.Viewport.Width;
-            int midY = ScreenManager.GraphicsDevice.Viewport.Height;
 
             LayoutFilename = WorldRules.LayoutPaths[startingLayout];
             _field = new Field(new ReverseGenerator(LayoutFilename, "content/textures/mahjong/oldtiles/mytilenames.txt", false));
@@ -573,8 +571,7 @@ namespace MahjongMoves
 
         private int CorrectedVolume(float musicVolume)
         {
-            int returnVal = (int)(musicVolume * 5);
-            return returnVal;
+            return (int)(musicVolume * 5);
         }
 
         private void OutputSelections()

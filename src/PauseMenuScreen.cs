@@ -87,8 +87,6 @@ namespace MahjongMoves
             controlsTextureEdit = ScreenManager.Game.Content.Load<Texture2D>("Textures/GameControlsEdit");
             controlsTexturePlay = ScreenManager.Game.Content.Load<Texture2D>("Textures/GameControlsPlay");
 
-            int width = ScreenManager.GraphicsDevice.Viewport.Width;
-            int height = ScreenManager.GraphicsDevice.Viewport.Height;
 
             // Call base. Must be done last so the menu is in the correct location
 
@@ -226,8 +224,6 @@ namespace MahjongMoves
             pos2.Y -= transitionOffset * 256;
 
             tPosition.Y += transitionOffset * 256;
-
-            Color backColor = Color.White;
 
             Color tint = Color.Lerp(Color.LightSkyBlue, Color.White, 0.4f);
 

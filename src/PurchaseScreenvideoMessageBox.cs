@@ -201,7 +201,6 @@ namespace MahjongMoves
 
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            SpriteFont font = ScreenManager.Font;
 
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
             if (vidPlayer.State != MediaState.Stopped)

@@ -66,8 +66,6 @@ namespace MahjongMoves
             titleTexture = ScreenManager.Game.Content.Load<Texture2D>("Textures/Headers/game_title");
             tagLineTexture = ScreenManager.Game.Content.Load<Texture2D>("Textures/Headers/game_title");
 
-            int width = ScreenManager.GraphicsDevice.Viewport.Width;
-            int height = ScreenManager.GraphicsDevice.Viewport.Height;
 
             // Call base. Must be done last so the menu is in the correct location
 
@@ -158,7 +156,6 @@ namespace MahjongMoves
 
             tPosition.Y += transitionOffset * 256;
 
-            Color backColor = Color.White;
 
             Color tint = Color.Lerp(Color.LightSkyBlue, Color.White, 0.4f);
 
