@@ -32,7 +32,7 @@ namespace MahjongMoves
         
         SpriteFont smallFont;
 
-        Texture2D titleTexture0, questionBoxTexture;
+        Texture2D titleTexture, questionBoxTexture;
         
         Color saveColor = Color.Orange;
         int flashIndex;
@@ -89,7 +89,7 @@ namespace MahjongMoves
             BBLrgFont = ScreenManager.Content.Load<SpriteFont>("Fonts/MirLargeFont2");
             blankTexture = ScreenManager.Content.Load<Texture2D>("Textures/blank");
 
-            titleTexture0 = ScreenManager.
+            titleTexture = ScreenManager.
                 Game.Content.Load<Texture2D>("Textures/Headers/high_scores_title");
             questionBoxTexture = ScreenManager.
                 Game.Content.Load<Texture2D>("Textures/Screens/ScrollScreen");
@@ -200,17 +200,17 @@ namespace MahjongMoves
             
             Color headerColor = Color.White;
             Vector2 ORIGIN = new Vector2(0.0f, 0.0f);
-            Vector2 titlePosition = new Vector2((viewportSize.X - titleTexture0.Width) / 2, viewportSize.Y * 0.03f);
+            Vector2 titlePosition = new Vector2((viewportSize.X - titleTexture.Width) / 2, viewportSize.Y * 0.03f);
 
-            float ARGH = (float)Math.Pow((double)TransitionPosition, 2);
-            titlePosition.Y -= ARGH * 256;
+            float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
+            titlePosition.Y -= transitionOffset * 256;
 
             spriteBatch = ScreenManager.SpriteBatch;
 
             spriteBatch.Begin();
 
             Color titleColor = Color.Lerp(Color.DeepSkyBlue, Color.White, 0.2f);
-            spriteBatch.Draw(titleTexture0, titlePosition,
+            spriteBatch.Draw(titleTexture, titlePosition,
                 new Color(titleColor.R, titleColor.G, titleColor.B, TransitionAlpha));
             
             //draw save progress bar

@@ -396,7 +396,7 @@ namespace MahjongMoves
         /// Selects one of the loaded sprite fonts by SFName; a value with no matching case draws
         /// nothing.
         /// </summary>
-        public static void DrawSFScaled2(SpriteBatch spriteBatch, SFName fontName, int x, int y, string digits, Color color, int spacing, float xScale, float yScale, int speed, int amplitude, bool flash, bool bobble, int justify)
+        public static void DrawSFScaled(SpriteBatch spriteBatch, SFName fontName, int x, int y, string digits, Color color, int spacing, float xScale, float yScale, int speed, int amplitude, bool flash, bool bobble, int justify)
         {
             switch (fontName)
             {
@@ -493,7 +493,7 @@ namespace MahjongMoves
         /// Selects one of the loaded sprite fonts by SFName for wrapping; a value with no matching
         /// case draws nothing.
         /// </summary>
-        public static void DrawSFWrapped2(SpriteBatch spriteBatch, SFName fontName, int boxwidth, int x, int y, string text, Color color, int spacing, float xScale, float yScale, int speed, int amplitude, bool flash, bool bobble)
+        public static void DrawSFWrapped(SpriteBatch spriteBatch, SFName fontName, int boxwidth, int x, int y, string text, Color color, int spacing, float xScale, float yScale, int speed, int amplitude, bool flash, bool bobble)
         {
             switch (fontName)
             {

@@ -37,9 +37,9 @@ namespace MahjongMoves
         Texture2D columnTexture;
         Texture2D columnTopTexture;
         Texture2D BGTexture;
-        Texture2D titleTexture0;
-        Texture2D titleTexture1;
-        Texture2D titleTexture2;
+        Texture2D boardClearedTexture;
+        Texture2D standingsTexture;
+        Texture2D congratulationsTexture;
         Texture2D questionBoxTexture;
         Texture2D resourceTexture;
         Texture2D currentTitleTexture;
@@ -172,13 +172,13 @@ namespace MahjongMoves
             columnTopTexture = ScreenManager.Content.Load<Texture2D>("Textures/columnTop");
             BGTexture = ScreenManager.Content.Load<Texture2D>("Textures/Screens/GameOverScreen");
             quitMessageTexture = ScreenManager.Content.Load<Texture2D>("Textures/Headers/YtoPlayXtoQuit");
-            titleTexture2 = ScreenManager.Game.Content.Load<Texture2D>("Textures/Headers/Congratulations");
-            titleTexture1 = ScreenManager.Game.Content.Load<Texture2D>("Textures/Headers/current_standings");
-            titleTexture0 = ScreenManager.Game.Content.Load<Texture2D>("Textures/Headers/BoardCleared");
+            congratulationsTexture = ScreenManager.Game.Content.Load<Texture2D>("Textures/Headers/Congratulations");
+            standingsTexture = ScreenManager.Game.Content.Load<Texture2D>("Textures/Headers/current_standings");
+            boardClearedTexture = ScreenManager.Game.Content.Load<Texture2D>("Textures/Headers/BoardCleared");
             lanternTexture = ScreenManager.Game.Content.Load<Texture2D>("Textures/lantern");
 
             BackgroundScreen.currentBGScreen = BackgroundScreen.BGScreen.results;
-            currentTitleTexture = titleTexture0;
+            currentTitleTexture = boardClearedTexture;
 
                     
 			particleEffectManager = new ParticleEffectManager(ScreenManager.Content);
@@ -288,9 +288,9 @@ namespace MahjongMoves
                 timeOver = true;
                 // change title images
                 if (WorldRules.remainingRounds == 0 && time1Over) // So the winner is displayed only after done also
-                    currentTitleTexture = titleTexture2;
+                    currentTitleTexture = congratulationsTexture;
                 else if (time1Over)
-                    currentTitleTexture = titleTexture1;
+                    currentTitleTexture = standingsTexture;
             }
 
             if (timeOver)
@@ -503,22 +503,22 @@ namespace MahjongMoves
 
                     ScreenManager.SpriteBatch.Draw(columnTopTexture, new Rectangle((int)columnTopPos.X, (int)columnTopPos.Y, columnTopWidth, 50), tempPlayerColor);
 
-                    float plyernameScale = 1.0f;
+                    float playerNameScale = 1.0f;
 
-                    plyernameScale = 190f / BBFont.MeasureString(playerName[i]).X;
+                    playerNameScale = 190f / BBFont.MeasureString(playerName[i]).X;
 
                     Color tempPlayerNameColor = Color.Lerp(tempPlayerColor, Color.White, .3f);
-                    Color tempPlayerNameColor2 = Color.Lerp(tempPlayerColor, Color.Black, .90f);
+                    Color playerNameShadowColor = Color.Lerp(tempPlayerColor, Color.Black, .90f);
 
 					// Note:  BBFont is a perfect font in terms of equalness in dimensions between characters.  We are leveraging this
 					// below when we draw the score to the column.  It will draw properly.  Other fonts do not have this attributes.
 					// so if we wish to shift to a different font for this part of the screen, the score will just have to be a 'label'.
 					// No score count up.
-					Font.DrawSFScaled2(ScreenManager.SpriteBatch, SFName.BBFont, (int)columnTopPos.X + 10 + 2, (int)columnTopPos.Y + 5 + 2, playerName[i], tempPlayerNameColor2, 0, plyernameScale, 0.92f, 1, 1, false, true, 0);
-					Font.DrawSFScaled2(ScreenManager.SpriteBatch, SFName.BBFont, (int)columnTopPos.X + 10, (int)columnTopPos.Y + 5, playerName[i], tempPlayerNameColor, 0, plyernameScale, 0.92f, 1, 1, false, true, 0);
+					Font.DrawSFScaled(ScreenManager.SpriteBatch, SFName.BBFont, (int)columnTopPos.X + 10 + 2, (int)columnTopPos.Y + 5 + 2, playerName[i], playerNameShadowColor, 0, playerNameScale, 0.92f, 1, 1, false, true, 0);
+					Font.DrawSFScaled(ScreenManager.SpriteBatch, SFName.BBFont, (int)columnTopPos.X + 10, (int)columnTopPos.Y + 5, playerName[i], tempPlayerNameColor, 0, playerNameScale, 0.92f, 1, 1, false, true, 0);
 					string outputScore = ((int)(showScore[i]*contentFactor)).ToString();
-					Font.DrawSFScaled2(ScreenManager.SpriteBatch, SFName.BBFont, (int)columnTopPos.X + 10 + 90 + 2, (int)columnTopPos.Y + 45 + 2, outputScore, tempPlayerNameColor2, 0, 1.2f, 1.0f, 1, 1, false, true, 1);
-					Font.DrawSFScaled2(ScreenManager.SpriteBatch, SFName.BBFont, (int)columnTopPos.X + 10 + 90, (int)columnTopPos.Y + 45, outputScore, tempPlayerNameColor, 0, 1.2f, 1.0f, 1, 1, false, true, 1);
+					Font.DrawSFScaled(ScreenManager.SpriteBatch, SFName.BBFont, (int)columnTopPos.X + 10 + 90 + 2, (int)columnTopPos.Y + 45 + 2, outputScore, playerNameShadowColor, 0, 1.2f, 1.0f, 1, 1, false, true, 1);
+					Font.DrawSFScaled(ScreenManager.SpriteBatch, SFName.BBFont, (int)columnTopPos.X + 10 + 90, (int)columnTopPos.Y + 45, outputScore, tempPlayerNameColor, 0, 1.2f, 1.0f, 1, 1, false, true, 1);
                     Font.DrawScaled(ScreenManager.SpriteBatch, FontStyle.grade_Tiles, (int)columnTopPos.X + 55, (int)columnTopPos.Y - 100, WorldRules.playerGrade[i].ToString(), Color.White, 0, 1, 5, 2, false, false, 1);
                 }
             }
@@ -592,7 +592,7 @@ namespace MahjongMoves
             int grade = WorldRules.playerGrade[WorldRules.currentActivePlayer];
             string gradeExplanationText = WorldRules.skillLevelExplanation[grade * 2] + ": " + WorldRules.skillLevelExplanation[(grade * 2) + 1];
 
-            Font.DrawSFWrapped2(ScreenManager.SpriteBatch, SFName.BBFont, 780, 430, 470, gradeExplanationText, new Microsoft.Xna.Framework.Color(playerColorForTurn.R  * TransitionAlpha/255, playerColorForTurn.G * TransitionAlpha / 255, playerColorForTurn.B * TransitionAlpha / 255,TransitionAlpha ), 0, .7f, 1.0f, 1, 1, false, false);
+            Font.DrawSFWrapped(ScreenManager.SpriteBatch, SFName.BBFont, 780, 430, 470, gradeExplanationText, new Microsoft.Xna.Framework.Color(playerColorForTurn.R  * TransitionAlpha/255, playerColorForTurn.G * TransitionAlpha / 255, playerColorForTurn.B * TransitionAlpha / 255,TransitionAlpha ), 0, .7f, 1.0f, 1, 1, false, false);
 
             ScreenManager.SpriteBatch.End();
 

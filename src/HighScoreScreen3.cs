@@ -60,7 +60,7 @@ namespace MahjongMoves
         bool GameSaveRequested = false;
 
         SpriteFont smallFont;
-        Texture2D titleTexture0;
+        Texture2D titleTexture;
 
         Texture2D questionBoxTexture;
         bool SaveNow = true;
@@ -128,7 +128,7 @@ namespace MahjongMoves
             BBLrgFont = ScreenManager.Content.Load<SpriteFont>(@"Fonts/MirLargeFont2");
 
             blankTexture = ScreenManager.Content.Load<Texture2D>(@"Textures/blank");
-            titleTexture0 = ScreenManager.Game.Content.Load<Texture2D>(@"Textures/Headers/high_scores_title");
+            titleTexture = ScreenManager.Game.Content.Load<Texture2D>(@"Textures/Headers/high_scores_title");
             questionBoxTexture = ScreenManager.Game.Content.Load<Texture2D>(@"Textures/Screens/HighScoreScreen");
 
         }
@@ -217,7 +217,7 @@ namespace MahjongMoves
             Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
             Color white = Color.White;
             Vector2 ctPos = new Vector2(0, 0);
-            Vector2 sbPos = new Vector2((viewportSize.X - titleTexture0.Width) / 2, viewportSize.Y * .03f);
+            Vector2 sbPos = new Vector2((viewportSize.X - titleTexture.Width) / 2, viewportSize.Y * .03f);
 
             int tabSpacing = 50;
 
@@ -232,7 +232,7 @@ namespace MahjongMoves
             ScreenManager.SpriteBatch.Begin();
 
             Color colorG = Color.Lerp(Color.DeepSkyBlue, Color.White, .2f);
-            ScreenManager.SpriteBatch.Draw(titleTexture0, sbPos,
+            ScreenManager.SpriteBatch.Draw(titleTexture, sbPos,
                    new Color(colorG.R, colorG.G, colorG.B, TransitionAlpha));
 
 

@@ -156,7 +156,7 @@ namespace MahjongMoves
                     currentTitleTexture = titleTexture[iconIndex];
                     spriteBatch.Draw(currentTitleTexture, titleLocxy, new Color(color.R, color.G, color.B, (int)TransitionAlpha));
 
-                    Font.DrawSFWrapped2(ScreenManager.SpriteBatch, SFName.BBTinyFont, 560, 500, 280, message, new Color(textColor.R * TransitionAlpha / 255, textColor.G * TransitionAlpha / 255, textColor.B * TransitionAlpha / 255, TransitionAlpha), 0, 1.3f, 1.1f, 1, 1, false, false);
+                    Font.DrawSFWrapped(ScreenManager.SpriteBatch, SFName.BBTinyFont, 560, 500, 280, message, new Color(textColor.R * TransitionAlpha / 255, textColor.G * TransitionAlpha / 255, textColor.B * TransitionAlpha / 255, TransitionAlpha), 0, 1.3f, 1.1f, 1, 1, false, false);
                    
                     break;
                 case 1: 

@@ -377,13 +377,13 @@ namespace MahjongMoves
         }
         public bool NewLeftStickDirection(PlayerIndex playerIndex, string direction)
         {
-            Vector2 lsP = LeftStickPos(playerIndex);
+            Vector2 leftStick = LeftStickPos(playerIndex);
 
             // The column is ceil((X+1.05)*1.45): 1 for X below about -0.36, 3 above about 0.33,
             // and 2 between. The row is ceil((1.05-Y)*1.45-1): 0 for Y above about 0.36, 2 below
             // about -0.33, and 1 between. The cell is column + row*3, so rest gives 2+3 = 5, full
             // up 2+0 = 2, full left 1+3 = 4, full right 3+3 = 6 and full down 2+6 = 8.
-            LeftStickValue[(int)playerIndex] = (int)Math.Ceiling((float)((lsP.X + 1.05f) * 1.45f)) + (int)Math.Ceiling((float)((lsP.Y * -1 + 1.05f) * 1.45f - 1)) * 3;
+            LeftStickValue[(int)playerIndex] = (int)Math.Ceiling((float)((leftStick.X + 1.05f) * 1.45f)) + (int)Math.Ceiling((float)((leftStick.Y * -1 + 1.05f) * 1.45f - 1)) * 3;
 
             string Value = "";
 

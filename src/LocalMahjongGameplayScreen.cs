@@ -786,14 +786,14 @@ namespace MahjongMoves
 
 
 
-            Color cc = WorldRules.currentBoardColor;
+            Color boardColor = WorldRules.currentBoardColor;
             if (panelView.Mode == PanelMode.Edit)
             {
-                ScreenManager.SpriteBatch.Draw(editBGTexture, new Vector2(0, 0), new Color(cc.R * TransitionAlpha / 255, cc.G * TransitionAlpha / 255, cc.B * TransitionAlpha / 255, TransitionAlpha));
+                ScreenManager.SpriteBatch.Draw(editBGTexture, new Vector2(0, 0), new Color(boardColor.R * TransitionAlpha / 255, boardColor.G * TransitionAlpha / 255, boardColor.B * TransitionAlpha / 255, TransitionAlpha));
             }
             else
             {
-                ScreenManager.SpriteBatch.Draw(gameBGTexture, new Vector2(0, 0), new Color(cc.R * TransitionAlpha / 255, cc.G * TransitionAlpha / 255, cc.B * TransitionAlpha / 255, TransitionAlpha));
+                ScreenManager.SpriteBatch.Draw(gameBGTexture, new Vector2(0, 0), new Color(boardColor.R * TransitionAlpha / 255, boardColor.G * TransitionAlpha / 255, boardColor.B * TransitionAlpha / 255, TransitionAlpha));
             }
     
 
@@ -818,9 +818,9 @@ namespace MahjongMoves
                             float cv = color / 255;
 
                             c = new Color(
-                             (byte)((255 * timer.PercentComplete / 1) * cv),
-                             (byte)(((255 - ((255 * timer.PercentComplete / 1))) * cv)),
-                             (byte)((255 * timer.PercentComplete / 1) * cv)
+                             (byte)((255 * timer.PercentComplete) * cv),
+                             (byte)(((255 - ((255 * timer.PercentComplete))) * cv)),
+                             (byte)((255 * timer.PercentComplete) * cv)
 
                              , (byte)(color * TransitionAlpha / 255.0f));
                             String displaySecondsLeft = "JOIN NOW " + Math.Round(timer.TotalDuration - timer.CurrentDuration, 0).ToString();

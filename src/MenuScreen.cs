@@ -238,7 +238,7 @@ namespace MahjongMoves
             if (mouseVisible)
             {
                 Color mouseTint = Color.White;
-                Font.DrawScaledUncorrected(ScreenManager.SpriteBatch, FontStyle.MousePointers, mouseX, mouseY, ("ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz")[WorldRules.currentMousePointer].ToString(), new Color(mouseTint.R, mouseTint.G, mouseTint.B, TransitionAlpha), 0, 0.55f, 5, 2, false, false, 0);
+                Font.DrawScaledUncorrected(ScreenManager.SpriteBatch, FontStyle.MousePointers, mouseX, mouseY, Font.MAHJONGCHARACTERS[WorldRules.currentMousePointer].ToString(), new Color(mouseTint.R, mouseTint.G, mouseTint.B, TransitionAlpha), 0, 0.55f, 5, 2, false, false, 0);
             }
 
             ScreenManager.SpriteBatch.End();

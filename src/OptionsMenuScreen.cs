@@ -622,7 +622,7 @@ namespace MahjongMoves
             bool alternate180 = false;
             bool reverse = false;
             float scaleX = 0.2f, scaleY = 0.19f;
-            string letters = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";
+            string letters = Font.MAHJONGCHARACTERS;
 
             // tile edge matching the current tile set
             int edgeIndex = WorldRules.currentTileSet % 16 + (WorldRules.currentTileSet % 2 == 0 ? 0 : 18);

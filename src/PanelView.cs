@@ -404,11 +404,11 @@ namespace MahjongMoves
 
             // Score, time and tiles left.
             int seconds = WorldRules.gameClockTime / 1000;
-            Font.DrawSFScaled2(spriteBatch, SFName.BBFont, 20, 120, "Score " + WorldRules.playerScore[WorldRules.currentActivePlayer], Color.Yellow, 0, 0.8f, 0.8f, 1, 1, false, false, 0);
-            Font.DrawSFScaled2(spriteBatch, SFName.BBFont, 20, 170, string.Format("Time {0}:{1:00}", seconds / 60, seconds % 60), Color.Yellow, 0, 0.8f, 0.8f, 1, 1, false, false, 0);
-            Font.DrawSFScaled2(spriteBatch, SFName.BBFont, 20, 220, "Tiles " + _field.Tiles.Count, Color.Yellow, 0, 0.8f, 0.8f, 1, 1, false, false, 0);
+            Font.DrawSFScaled(spriteBatch, SFName.BBFont, 20, 120, "Score " + WorldRules.playerScore[WorldRules.currentActivePlayer], Color.Yellow, 0, 0.8f, 0.8f, 1, 1, false, false, 0);
+            Font.DrawSFScaled(spriteBatch, SFName.BBFont, 20, 170, string.Format("Time {0}:{1:00}", seconds / 60, seconds % 60), Color.Yellow, 0, 0.8f, 0.8f, 1, 1, false, false, 0);
+            Font.DrawSFScaled(spriteBatch, SFName.BBFont, 20, 220, "Tiles " + _field.Tiles.Count, Color.Yellow, 0, 0.8f, 0.8f, 1, 1, false, false, 0);
             if (Mode == PanelMode.Edit)
-                Font.DrawSFScaled2(spriteBatch, SFName.BBFont, 20, 270, "Slot " + WorldRules.currentSaveSlot, Color.Yellow, 0, 0.8f, 0.8f, 1, 1, false, false, 0);
+                Font.DrawSFScaled(spriteBatch, SFName.BBFont, 20, 270, "Slot " + WorldRules.currentSaveSlot, Color.Yellow, 0, 0.8f, 0.8f, 1, 1, false, false, 0);
 
             // The current message, for a few seconds after it is set.
             if (WorldRules.currentMessageIndex != shownMessage)

@@ -148,11 +148,11 @@ namespace MahjongMoves
                 position.Y += transitionOffset * 512;
 
 
-            Vector2 pos2 = new Vector2((viewportSize.X - titleTexture.Width) / 2.0f, viewportSize.Y * 0.1f);
+            Vector2 titlePosition = new Vector2((viewportSize.X - titleTexture.Width) / 2.0f, viewportSize.Y * 0.1f);
 
             Vector2 tPosition = new Vector2((viewportSize.X - tagLineTexture.Width) / 2.0f, viewportSize.Y * 0.76f);
 
-            pos2.Y -= transitionOffset * 256;
+            titlePosition.Y -= transitionOffset * 256;
 
             tPosition.Y += transitionOffset * 256;
 
@@ -162,7 +162,7 @@ namespace MahjongMoves
             ScreenManager.SpriteBatch.Begin();
 
             //Game Title Texture
-            ScreenManager.SpriteBatch.Draw(titleTexture, pos2,
+            ScreenManager.SpriteBatch.Draw(titleTexture, titlePosition,
                                            new Color(tint.R, tint.G,
                                                         tint.B, TransitionAlpha));
 
